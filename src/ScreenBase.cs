@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class ScreenBase: MonoBehaviour
+{
+	public virtual EScreen GetScreenType()
+	{
+		return EScreen.invalid;
+	}
+
+	public virtual void Init(object init_params)
+	{
+
+	}
+
+	public virtual string GetBackGroungClipName()
+	{
+		return "game_music";
+	}
+
+	public virtual float GetBackGroungVolume()
+	{
+		return 1f;
+	}
+
+	public virtual float GetBackGroungPitch()
+	{
+		return 1f;
+	}
+
+	/// <summary>
+	/// Derived screens that override Start must repeat these two calls themselves.
+	/// </summary>
+	public virtual void Start()
+	{
+        SoundManager.PlayBackgroundMusic();
+		ScreenManager.ScreenIsLoaded(GetScreenType());
+	}
+
+	public virtual void OnBack()
+	{
+	}
+
+	public virtual bool CanCloseScreen()
+	{
+		return true;
+	}
+}

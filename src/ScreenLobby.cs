@@ -1,0 +1,67 @@
+using UnityEngine;
+
+
+public class ScreenLobby : ScreenBase
+{
+	private static bool firstEnter = true;
+
+    private bool AdsShow;
+
+	public override EScreen GetScreenType()
+	{
+		return EScreen.lobby;
+	}
+	
+	public override void Start()
+    {
+		base.Start();
+
+        // The static flag skips the interstitial only on the first lobby visit of the process.
+        if (!firstEnter) 
+		{
+			GoogleAdsHandler.ShowInterstitial();
+		}
+
+        firstEnter = false;
+	}
+	
+	private void on_button_play()
+	{
+		ScreenManager.load_screen(EScreen.slots);
+	}
+
+	
+	/// <summary>
+	/// First back press shows an interstitial; any later press schedules a notification and quits
+	/// the app.
+	/// </summary>
+	public override void OnBack()
+	{
+		if (!AdsShow)
+		{
+			GoogleAdsHandler.ShowInterstitial();
+			AdsShow = true;
+		}
+		else
+		{
+			NotificationUtils.StartNotification();
+			Application.Quit();
+		}
+	}
+
+	public override string GetBackGroungClipName()
+	{
+		return "intro";
+	}
+
+    public override float GetBackGroungVolume()
+    {
+        return 1f;
+    }
+
+    public override float GetBackGroungPitch()
+    {
+        return 1f;
+    }
+
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using System;
+
+[ExecuteInEditMode]
+public class UIAtlasDownloader : MonoBehaviour {
+
+    public bool in_theme = false;
+    public string atlas_name = string.Empty;
+
+    public UIAtlas find_atlas;
+    public UIAtlas replace_atlas;
+
+    void Awake() {
+        string name = atlas_name;
+        ResourcesDownloader.Download(name, EResourceType.atlas, new EventHandler(OnDownload));
+    }
+    
+    public void Replace() {
+        if (find_atlas == null || replace_atlas == null) { return; }
+        var atlases = (UISprite[])FindSceneObjectsOfType(typeof(UISprite));
+        for (int i = 0; i < atlases.Length; i++) {
+                if (atlases[i].atlas == find_atlas) {
+                    atlases[i].atlas = replace_atlas;
+                }
+        }
+    }
+
+    void OnDownload(object sender, EventArgs e) {
+        if (sender != null) {
+            var atl = gameObject.GetComponent<UIAtlas>();
+			UIAtlas atlas2 = (UIAtlas)sender;
+            atl.spriteMaterial = atlas2.spriteMaterial;
+            atl.spriteList = atlas2.spriteList;
+            atl = (UIAtlas)sender;
+        }
+    }
+
+    void OnDestroy() {
+        var atl = gameObject.GetComponent<UIAtlas>();
+        if (atl != null) {
+            string name = atlas_name;
+            atl.spriteMaterial.mainTexture = null;
+            atl.spriteMaterial = null;
+            atl = null;
+            ResourcesDownloader.Unload(name, EResourceType.atlas);
+        }
+        
+    }
+}

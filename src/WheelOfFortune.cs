@@ -1,0 +1,383 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Reflection;
+
+[Obfuscation(Exclude = true)]
+class FortuneArrowHandler : MonoBehaviour
+{
+    public FortuneWheelHandler fortuneWheelHandler;
+
+    void OnTriggerStay(Collider other)
+    {
+        Vector3 ArrowScreenPoint = Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 CurrentPoint = Camera.main.WorldToScreenPoint(other.transform.position);
+        // Only pegs on the side the wheel is moving toward push the arrow, so it leans against the
+        // spin direction.
+        if (fortuneWheelHandler.leftRotate)
+        {
+            if (CurrentPoint.x <= ArrowScreenPoint.x)
+            {
+                // Angle between straight down and the arrow-to-peg direction; Vector2.Angle is
+                // unsigned, so the sign is set by spin direction.
+                float angle = Vector2.Angle(Vector3.down, Vector3.Normalize(other.transform.position - transform.position));
+                transform.localEulerAngles = new Vector3(0, 0, -angle);
+            }
+        }
+        else
+        {
+            if (CurrentPoint.x >= ArrowScreenPoint.x)
+            {
+                float angle = Vector2.Angle(Vector3.down, Vector3.Normalize(other.transform.position - transform.position));
+                transform.localEulerAngles = new Vector3(0, 0, angle);
+            }
+        }
+    }
+
+    void OnTriggerExit(Collider other)
+    {
+        SoundManager.PlayFX("wheel_click", false, 0.94f, 1f);
+        // The snap-back starts from 42 degrees toward the spin side and eases to rest in 0.1
+        // seconds.
+        TweenRotation tr = TweenRotation.Begin(gameObject, 0.1f, Quaternion.identity);
+        tr.from = new Vector3(0, 0, fortuneWheelHandler.leftRotate ? -42 : 42);
+    }
+}
+
+[Obfuscation(Exclude = true)]
+public class FortuneWheelHandler : MonoBehaviour
+{
+    public GUIWheelOfFortuneHandler GUIFortuneHandler;
+
+    private bool _rotateProcess = false;
+    private bool rotateProcess
+    {
+        get { return _rotateProcess; }
+        set { _rotateProcess = value; }
+    }
+
+    float startAngle;
+
+    internal BoxCollider _BoxCollider;
+
+    void Awake()
+    {
+        // The collider starts as solid, not a trigger, so it takes NGUI drag and touch input.
+        _BoxCollider = transform.GetComponent<BoxCollider>();
+        (_BoxCollider as Collider).isTrigger = false;
+        angl = transform.localEulerAngles.z;
+    }
+
+    [Obfuscation(Exclude = true)]
+    public bool leftRotate = false;
+
+    private float angl;
+
+    #region UI_WHEEL
+
+    [Obfuscation(Exclude = true)]
+    void OnDrag(Vector2 delta)
+    {
+        if (!rotateProcess)
+            return;
+
+        // The world point is scaled back to local UI units by the same factor NGUI roots commonly
+        // apply.
+        Vector3 mouse_posInWorldSpace = UICamera.currentCamera.ScreenToWorldPoint((Vector3)UICamera.currentTouch.pos) / 0.004166667f;
+
+        // Drags below the origin are ignored.
+        if (mouse_posInWorldSpace.y < 0)
+            return;
+
+        // Sign of the horizontal drag sets spin direction, which the arrow reads.
+        leftRotate = (delta.x < 0);
+
+        float angle = Vector2.Angle(Vector3.right, (transform.localPosition - mouse_posInWorldSpace).normalized);
+        Vector3 currentRotate = transform.localEulerAngles;
+        // Above the wheel centre the angle is subtracted from startAngle, below it added.
+        currentRotate.z = mouse_posInWorldSpace.y > transform.localPosition.y ? (startAngle - angle) : (startAngle + angle);
+        transform.localEulerAngles = currentRotate;
+    }
+}
+#endregion
+
+/// <summary>
+/// Holds each wheel prize name as a string.
+/// </summary>
+public class WheelOfFortuneData
+{
+    internal string w1 = WheelWin.scatter.ToString();
+    internal string w2 = WheelWin.treasury.ToString();
+    internal string w3 = WheelWin.bonus.ToString();
+    internal string w4 = WheelWin.crystals.ToString();
+    internal string w5 = WheelWin.wild.ToString();
+    internal string w6 = WheelWin.magic_box.ToString();
+}
+
+public class WheelOfFortuneResult
+{
+    public int count = 0;
+    public string textureName = string.Empty;
+    public string spriteName = string.Empty;
+    public string name = string.Empty;
+}
+
+[Obfuscation(Exclude = true)]
+public class GUIWheelOfFortuneHandler : MonoBehaviour
+{
+    [SerializeField]
+    private WheelWinManager m_WinMngr;
+
+    private WheelWinExt m_ext_win;
+
+	public Transform wheel;
+	public FortuneWheelHandler wheelHandler;
+    public GameObject buttonPush;
+
+    public static bool IsActive = false;
+
+    private WheelOfFortuneData wheelOfFortuneData;
+
+    public static bool wheelIsStarted = false;
+
+    private static GUIWheelOfFortuneHandler instance = null;
+
+    public static float maxTime = 3.0f;
+
+    /// <summary>
+    /// Rearms an open wheel for another spin; isReplay keeps ShowResult from clearing the purchase
+    /// bonus.
+    /// </summary>
+    public static void Replay()
+    {
+        if (instance != null)
+        {
+            instance.EnableButton(true);
+            instance.isReplay = true;
+            instance.wheelHandler._BoxCollider.enabled = true;
+            instance.Start();
+        }
+    }
+
+    private Dictionary<string, object> result = new Dictionary<string, object>();
+    private bool isReplay = false;
+
+    private Dictionary<WheelWin, int> win_dic = new Dictionary<WheelWin, int>();
+    /// <summary>
+    /// Rebuilds the prize table on every Start, so Replay draws fresh random values.
+    /// </summary>
+    void Start()
+    {
+        OnGetWheelData(this.wheelOfFortuneData, null);
+        win_dic = new Dictionary<WheelWin, int>();
+        win_dic.Add(WheelWin.bonus, 30);
+        win_dic.Add(WheelWin.wild, 30);
+        win_dic.Add(WheelWin.scatter, 30);
+        win_dic.Add(WheelWin.crystals, 10);
+        
+        // 70% chance of value 2, otherwise 1, cast to WheelWinExt.
+        m_ext_win = (WheelWinExt)((UnityEngine.Random.Range(0, 100) < 70) ? 2 : 1);
+
+        int ext = 10;
+        if (m_ext_win == WheelWinExt.discount)
+        {
+            // Range's upper bound is exclusive for ints, so sz is 1 to 3 and the discount is 50,
+            // 100 or 150.
+            int sz = UnityEngine.Random.Range(1, 4);
+            ext = sz * 50;
+        }
+        win_dic.Add(WheelWin.magic_box, ext);
+        float coins = World.player.get_bonus_coins();
+        // Treasury pays half, the same or double the bonus coins: with 200 coins, 100, 200 or 400.
+        int tmp = UnityEngine.Random.Range(0, 3);
+        float kf = 1f;
+        if (tmp == 0) kf = 0.5f; if (tmp == 2) kf = 2.0f;
+        win_dic.Add(WheelWin.treasury, (int)(coins * kf));
+
+        m_WinMngr.Init(win_dic, m_ext_win);
+    }
+
+    void Awake()
+    {
+        instance = this;
+        wheelIsStarted = false;
+        GUIWheelOfFortuneHandler.IsActive = true;
+        WheelOfFortuneData wdata = new WheelOfFortuneData();
+    }
+
+    void OnDestroy()
+    {
+        GUIWheelOfFortuneHandler.IsActive = false;
+        GUIWheelOfFortuneHandler.wheelIsStarted = false;
+    }
+
+    private void OnGetWheelData(object sender, System.EventArgs e)
+    {
+        if (this == null || sender == null)
+            return;
+        WheelOfFortuneData data = (WheelOfFortuneData)sender;
+        this.wheelOfFortuneData = data;
+        wheelHandler._BoxCollider.enabled = true;
+    }
+
+    public void EnableButton(bool enable)
+    {
+        buttonPush.GetComponent<BoxCollider>().enabled = enable;
+    }
+
+    internal void WheelGo()
+    {
+        WheelResult();
+        SoundManager.PlayFX("wheel_fortune_spin");
+        EnableButton(false);
+        currentAngle = wheel.localEulerAngles.z;
+        // Two full turns plus 60 degrees per prize index, jittered by up to 24 degrees so the stop
+        // lands inside the 60-degree sector.
+        float target = 720 + (int)rez * 60 + UnityEngine.Random.Range(-24f, 24f); 
+        // The tween animates a value that SetValue applies to the wheel's z rotation.
+        TweenValue tv = TweenValue.Begin(gameObject, 3f, target);
+        tv.duration = 3f;
+        tv.from = currentAngle;
+        tv.method = UITweener.Method.EaseOut;
+        tv.target = transform;
+        tv.customFunction = "SetValue";
+        tv.eventReceiver = gameObject;
+        tv.callWhenFinished = "OnRotationFinish";
+    }
+	
+	/// <summary>
+	/// Input 0 to 99 maps to five 16-wide bands, e.g. 40 gives bonus; 80 and above, 20%, fall
+	/// through to magic_box.
+	/// </summary>
+	private WheelWin GetWinByChance( int val )
+	{
+		WheelWin win = WheelWin.magic_box;
+		if(val < 16)win = WheelWin.crystals;
+		else if( val < 32 )win = WheelWin.treasury;
+		else if( val < 48 )win = WheelWin.bonus;
+		else if( val < 64 )win = WheelWin.wild;
+		else if( val < 80 )win = WheelWin.scatter;
+		return win;
+	}
+	
+	private void WheelResult()
+	{
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		// The prize is picked before the spin so the tween can aim at its sector.
+		int key = (int)GetWinByChance( UnityEngine.Random.Range(0, 100) );
+        request.Add("key", key);
+        rez = (WheelWin)key;
+	}
+
+    private void OnGetWheelResult(object sender, System.EventArgs e)
+    {
+        if (this == null || sender == null)
+            return;
+
+        if (!(sender is Dictionary<string, object>))
+            return;
+
+        Dictionary<string, object> data = (Dictionary<string, object>)sender;
+        result = data;
+    }
+
+    // choose available wheel win
+    WheelWin rez = WheelWin.bonus;
+
+    void OnGoClick()
+    {
+    }
+	
+	private float currentWheelAngle;
+	void SetValue(float val)
+	{
+		wheel.localEulerAngles = new Vector3( 0, 0, val );
+	}
+
+	private float currentAngle;
+	
+	[Obfuscation(Exclude = true)]
+	void OnRotationFinish()
+	{
+        SoundManager.StopFX("wheel_fortune_spin");
+        // Pause of 0.8 seconds before the result window opens.
+        var tv3 = TweenValue.Begin(gameObject, 0.8f, 10);
+        tv3.target = null;
+        tv3.eventReceiver = gameObject;
+        tv3.callWhenFinished = "ShowResult";
+	}
+	
+	[Obfuscation( Exclude = true )]
+	void ShowResult()
+	{
+		bool isResult = true;
+        // A missing or non-bool "result" entry leaves isResult true.
+        if (result.ContainsKey("result") && result["result"] is bool)
+			isResult = ((bool)result["result"]);
+
+        if ( Util.debug )
+			Debug.Log( "RESULT = " + rez );
+        Dictionary<string, string> wdic = new Dictionary<string, string>();
+        // rez is always a key added in Start, so this lookup finds a value.
+        int cnt = win_dic[rez];
+        // A fresh spin clears any earlier purchase bonus; a replay keeps it.
+        if (!isReplay) World.player.set_wheel_purchase_bonus(0);
+        switch (rez)
+        {
+            case WheelWin.bonus:
+                wdic.Add("anim", "bonus");
+                World.player.update_extra_bonus_count(cnt);
+                wdic.Add("text", "+ " + cnt.ToString());
+                break;
+            case WheelWin.crystals:
+                wdic.Add("texture", "wheel_crystal");
+                wdic.Add("text", "+ " + cnt.ToString());
+                World.player.update_crystals_count(cnt);
+                break;
+            case WheelWin.magic_box:
+                wdic.Add("texture", "wheel_gift");
+                wdic.Add("text", WheelWinManager.GetWinText(cnt.ToString(), m_ext_win));
+                switch (m_ext_win)
+                {
+                    case WheelWinExt.discount:
+                        // Kept so OnClose can set the discount again once the player confirms.
+                        this.wheel_purchase_bonus = cnt;
+                        World.player.set_wheel_purchase_bonus(cnt);
+                        break;
+                    case WheelWinExt.extra_pack:
+                        World.player.update_extra_scatter_count(cnt);
+                        World.player.update_extra_bonus_count(cnt);
+                        World.player.update_extra_wild_count(cnt);
+                        break;
+                }
+                break;
+            case WheelWin.scatter:
+                wdic.Add("anim", "scatter");
+                wdic.Add("text", "+ " + cnt.ToString());
+                World.player.update_extra_scatter_count(cnt);
+                break;
+            case WheelWin.treasury:
+                wdic.Add("texture", "wheel_gold");
+                wdic.Add("text", "+ " + cnt.ToString() + " " + Localization.Get("lbl_coins"));
+                World.player.update_monets(cnt);
+                break;
+            case WheelWin.wild:
+                wdic.Add("anim", "wild");
+                wdic.Add("text", "+ " + cnt.ToString());
+                World.player.update_extra_wild_count(cnt);
+                break;
+        }
+        WindowManager.show_modal_window(EGameWindow.wnd_win_wheel_fortune, wdic, OnClose);
+	}
+	int wheel_purchase_bonus = 0;
+	void OnClose(WindowData sender)
+	{
+		// returnParametrs is unboxed as bool, so the window must return one.
+		if((bool)sender.returnParametrs)
+		{
+			World.player.set_wheel_purchase_bonus(wheel_purchase_bonus);
+			window.hide();
+		}
+	}
+
+	public WindowBase window;
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+using System;
+
+public class WindowData {
+	
+	public EGameWindow window_name;
+	public object init_vars;
+	public WindowBase windowBase;
+	public Action<WindowData> m_CloseEvent;
+	public bool isModal = false;
+	public Transform transform;
+	public object returnParametrs;
+	
+	//########################################
+	
+	public WindowData() {}
+	
+	public WindowData(EGameWindow window_name, object init_vars) {
+		this.window_name = window_name;
+		this.init_vars = init_vars;
+	}
+
+	public void hide() {
+		if(windowBase != null)
+			windowBase.hide();
+	}
+	
+	public void init(object _init_vars) {
+		 windowBase.Init(_init_vars);
+	}
+	
+	public void show()
+	{
+		try
+		{
+			GameObject res = ResourcesManager.instance.LoadPrefab(window_name.ToString());
+			
+			GameObject go = (GameObject)GameObject.Instantiate(res);
+
+			go.tag = "Window";
+			go.transform.parent = GameObject.Find("Anchor").transform;
+			go.transform.localPosition = new Vector3(0, 0, WindowManager.GetDept());
+			go.transform.localScale = Vector3.one;
+			
+			windowBase = go.GetComponentInChildren<WindowBase>();
+			
+			if(windowBase != null) {
+				windowBase.OnWindowCloseAction = m_CloseEvent;
+				windowBase.windowData = this;
+				windowBase.Init(init_vars);
+				windowBase.show();
+			}
+			
+			transform = go.transform;
+		}
+		catch (Exception)
+		{
+		}
+	}
+}
