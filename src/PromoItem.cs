@@ -20,11 +20,10 @@ public class PromoItem : MonoBehaviour {
         int start_pos = imageName.IndexOf("__");
         labelName.text = imageName.Substring(start_pos + 2, imageName.Length - (start_pos + 2) - PromoController.Extension.Length);
 
-        LoadFromCache(imageName);
-
         string[] local_parametrs = PlayerPrefs.GetString(imageName).Split(' ');
         store_link = local_parametrs[0];
         is_new = Convert.ToBoolean(local_parametrs[1]);
+        LoadFromCache(imageName);
         if (is_new) {
             labelName.color = Color.green;
         }

@@ -23,9 +23,7 @@ public class SlotBoostButton : MonoBehaviour
         }
     }
     private void OnBoostCountChanged() {
-        if (World.player.get_boost_counter() > 0) {
-            SetButtonEnable(false);
-        }
+        SetButtonEnable(World.player.get_boost_counter() == 0);
     }
 
     private void SetButtonEnable(bool _enable) {

@@ -60,6 +60,7 @@ public class UISpinButton : MonoBehaviour
         if (!UIAutoSpinButton.AutoMode)
         {
             labelSpin.text = Localization.Get("lbl_stop");
+            isStopButton = true;
             LockWidgets(false);
         }
     }

@@ -67,7 +67,7 @@ public class Window_Promo : WindowBase
             blankItem.transform.parent = this.transform;
             blankItem.gameObject.SetActive(false);
             var dirs =
-                Directory.GetFiles(PromoController.FullPath)
+                Directory.GetFiles(PromoController.FullPath).OrderBy(x => x)
                     .Where(x => x.EndsWith(PromoController.Extension));
             var enumerable = dirs as string[] ?? dirs.ToArray();
             // One icon per file with the promo extension in the cache folder.
