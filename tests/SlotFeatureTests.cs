@@ -38,6 +38,7 @@ public class SlotFeatureTests
 			"seed 288", Spin, "wait 4.5", "show", "wait 2", "show", "seed 1", Spin, "wait 4.5", "show"));
 		Assert.Contains("wnd_free_spin_animation(Clone)", shows[1]);
 		Assert.Contains("Label \"free: 4\"", shows[2]);
+		Assert.Contains("SoundManager playing=slot_theme pitch=1.15", shows[2]);
 		Assert.DoesNotContain("wnd_", shows[2]);
 		Assert.Contains("Coins \"11.25\"", shows[3]);
 		Assert.Contains("Label \"free: 3\"", shows[3]);

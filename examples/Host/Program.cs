@@ -151,6 +151,11 @@ static class Program
 				text.Append(((UICheckbox)c).isChecked ? " [x]" : " [ ]");
 			} else if (c is UISlider) {
 				text.Append(" slider=").Append(((UISlider)c).sliderValue.ToString("0.##", CultureInfo.InvariantCulture));
+			} else if (c is AudioSource && ((AudioSource)c).isPlaying && ((AudioSource)c).clip != null) {
+				text.Append(" playing=").Append(((AudioSource)c).clip.name);
+				if (((AudioSource)c).pitch != 1f) {
+					text.Append(" pitch=").Append(((AudioSource)c).pitch.ToString("0.##", CultureInfo.InvariantCulture));
+				}
 			} else if (c is Collider) {
 				text.Append(((Collider)c).enabled ? " (click)" : " (locked)");
 			}
