@@ -171,7 +171,7 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
@@ -182,7 +182,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Input
 	{

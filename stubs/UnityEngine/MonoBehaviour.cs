@@ -28,7 +28,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Coroutine.running) if (c.owner == this && c.routine == routine) c.done = true; }
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in Coroutine.running) if (c.owner == this && c.methodName == methodName) c.done = true; }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() => Coroutine.StopAll(this);
 	}
 
 	public class YieldInstruction { }

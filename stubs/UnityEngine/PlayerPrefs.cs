@@ -51,7 +51,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => Prefs[key] = value;
 		public static void SetString(string key, string value) => Prefs[key] = value ?? "";
 
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => Prefs.Remove(key);
 		public static void DeleteAll() => Prefs.Clear();
 
