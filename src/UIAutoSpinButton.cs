@@ -83,7 +83,7 @@ public class UIAutoSpinButton : MonoBehaviour {
 
 	int prev_value = 0;
 	void OnMustChangeTexture(int value) {
-		if(prev_value != value) {
+		if(prev_value != value && m_autoMode) {
 			spriteMode.spriteName = value == 1 ? this.spriteNameOn : this.spriteNameDark;
 		}
 

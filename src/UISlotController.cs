@@ -139,7 +139,9 @@ public class UISlotController : MonoBehaviour {
 		float moneyNeed = m_player.get_last_bet() * m_player.get_last_bet_lines();
 		if(moneyNeed > m_player.get_monets() && !freeSpin) {
 			SetAutoSpinMode(false);
-			WindowManager.show_window(EGameWindow.wnd_add_found);
+			if(!WindowManager.contais_window(EGameWindow.wnd_add_found)) {
+				WindowManager.show_window(EGameWindow.wnd_add_found);
+			}
 
 			if(OnSpinCancelEvent != null) {
 				OnSpinCancelEvent();

@@ -93,8 +93,12 @@ public class SlotControlsTests
 
 		// Coins for one spin only: the second is refused, auto stops and the coins shop opens.
 		host.SetPrefs(prefs => prefs["coins"] = 3.5);
-		ShownTree refused = ShownTree.All(host.Run("click UI Root/Anchor/lobby/Play", "wait 1", "seed 5", Auto, "wait 12",
-			"show"))[0];
+		// One Spin tap with too few coins opens the shop once.
+		const string Close = "click UI Root/Anchor/wnd_add_found(Clone)/Window/Close";
+		ShownTree[] shows2 = ShownTree.All(host.Run("click UI Root/Anchor/lobby/Play", "wait 1", "seed 5", Auto, "wait 12",
+			"show", Close, "wait 1", "click " + Spin, "wait 1", Close, "wait 1", "show"));
+		ShownTree refused = shows2[0];
+		Assert.False(shows2[1].Has("wnd_add_found(Clone)"));
 		Assert.True(refused.Has("wnd_add_found(Clone)"));
 		Assert.True(refused.TakesClicks("slots/Spin"));
 		Assert.True(refused.TakesClicks("slots/Bet"));
@@ -105,7 +109,8 @@ public class SlotControlsTests
 	[Fact]
 	public void BackLeavesAutoSpinFirstAndReturnsToTheLobbyOnlyWhenTheReelsAreStill()
 	{
-		ShownTree[] shows = ShownTree.All(new HostRun().Run(StartTests.Then("seed 5", Auto, "wait 1", "back", "wait 0.2", "show", "back",
+		// At 0.9 s the back key lands on a frame where the lamp's blink changes: the lamp must still end red.
+		ShownTree[] shows = ShownTree.All(new HostRun().Run(StartTests.Then("seed 5", Auto, "wait 0.9", "back", "wait 0.2", "show", "back",
 			"wait 0.2", "show", "wait 6", "show", "back", "wait 1.5", "show")));
 		Assert.True(shows[0].Has("slots"));
 		Assert.Contains("ico_lamp_red", shows[0].Line("slots/Auto/Lamp"));

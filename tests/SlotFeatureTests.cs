@@ -73,7 +73,7 @@ public class SlotFeatureTests
 		string[] shows = Shows(host.Run(Play, "wait 1",
 			"seed 21", Spin, "wait 4.5", "show", "wait 5", "show",
 			"seed 149", Spin, "wait 4.5", "show", "wait 5", "show",
-			"seed 13", Spin, "wait 4.5", "show"));
+			"seed 13", Spin, "wait 4.5", "show", "wait 2.5", "show"));
 		Assert.Contains("wnd_mega_win(Clone)", shows[1]);
 		Assert.DoesNotContain("wnd_", shows[2]);
 		Assert.Contains("wnd_big_win(Clone)", shows[3]);
@@ -82,6 +82,7 @@ public class SlotFeatureTests
 		Assert.DoesNotContain("Feedback", shows[4]);
 		Assert.Contains("Feedback \"", shows[5]);
 		Assert.DoesNotContain("wnd_", shows[5]);
+		Assert.DoesNotContain("Feedback", shows[6]);
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public static bool quitRequested;
 
-		// One frame: Time, pending Starts, Updates, coroutines, delayed destroys, end-of-frame destroys.
+		// One frame: Time, pending Starts, Updates, coroutines, animation ends, delayed destroys, end-of-frame destroys.
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
@@ -30,6 +30,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in snap)
 				if (b.started && b.live && !b.destroyed) Lifecycle.Call(b, "Update");
 			Coroutine.ResumeAll();
+			Animation.EndClips();
 			foreach (var d in delayed.ToArray())
 			{
 				if (d.Key > Time.time) continue;
@@ -111,6 +112,7 @@ namespace UnityEngine
 			if (go == null || !go.inScene) return;
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour b) Sync(b);
+				else if (c is Animation a) a.Sync();
 			foreach (Transform child in go.transform.children.ToArray()) Refresh(child.go);
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Application, Screen, SystemInfo, attributes, and the plain state holders:
 // colliders, camera, audio source, animation, particle system, gizmos.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -105,14 +106,37 @@ namespace UnityEngine
 		public void Stop() => isPlaying = false;
 	}
 
-	// Plays for `length` seconds of game time.
+	// Plays for `length` seconds of game time. With playAutomatically it plays whenever its object becomes active;
+	// at the end of the clip it sends eventFunction to its object, as an animation event does.
 	public class Animation : Behaviour
 	{
+		internal static readonly List<Animation> playing = new List<Animation>();
 		float endTime = -1f;
+		bool wasActive;
 		public float length { get; set; } = 1f;
+		public bool playAutomatically { get; set; }
+		public string eventFunction { get; set; }
 		public bool isPlaying => Time.time < endTime;
-		public bool Play() { endTime = Time.time + length; return true; }
-		public void Stop() => endTime = -1f;
+		public bool Play() { endTime = Time.time + length; if (!playing.Contains(this)) playing.Add(this); return true; }
+		public void Stop() { endTime = -1f; playing.Remove(this); }
+
+		internal void Sync()
+		{
+			bool active = enabled && !destroyed && go.inScene && go.activeInHierarchy;
+			if (active && !wasActive && playAutomatically) Play();
+			else if (!active) Stop();
+			wasActive = active;
+		}
+
+		internal static void EndClips()
+		{
+			foreach (Animation a in playing.ToArray())
+			{
+				if (a.isPlaying) continue;
+				a.Stop();
+				if (!a.destroyed && !string.IsNullOrEmpty(a.eventFunction)) a.gameObject.SendMessage(a.eventFunction);
+			}
+		}
 	}
 
 	public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4 }
