@@ -76,6 +76,8 @@ public class BonusGamesTests
 			Assert.Contains(button + " (click)", shows[2]);
 		}
 		Assert.Contains("X2 \"9\"\n        X4 \"18\"", shows[2]);
+		// Red won: the turned card shows a heart.
+		Assert.Contains("Card1\n            Back sprite=card_back\n            Front sprite=card_heart", shows[2]);
 		Assert.Contains("Win \"18\"\n        X2 \"36\"\n        X4 \"72\"", shows[3]);
 		// The coins fly for five seconds before the win is credited and the window closes.
 		Assert.Contains("Coins\n", shows[4]);
@@ -110,8 +112,9 @@ public class BonusGamesTests
 			"click " + Card + "Black", "wait 3", "seed 23", "click UI Root/Anchor/slots/Spin", "wait 6", "show",
 			"click " + Box + "Box6", "wait 2", "show", "wait 3", "show" }).ToArray()));
 
-		// Six prizes: coins by the total bet 2.25 (x4, x8, x12), wilds, scatters and gems.
-		string[] prizes = Enumerable.Range(1, 6).Select(box => Prize(shows[0], box)).ToArray();
+		// No prize shows before the pick; after it, six: coins by the total bet 2.25 (x4, x8, x12), wilds, scatters and gems.
+		Assert.DoesNotContain("Label \"+", shows[0]);
+		string[] prizes = Enumerable.Range(1, 6).Select(box => Prize(shows[1], box)).ToArray();
 		Assert.Equal(new[] { "ico_coins 18", "ico_coins 27", "ico_coins 9", "ico_crystal 9", "ico_scatt_on 28", "ico_wild_on 27" },
 			prizes.OrderBy(prize => prize, StringComparer.Ordinal).ToArray());
 		Assert.Equal("ico_crystal 9", prizes[5]);

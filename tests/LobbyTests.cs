@@ -2,6 +2,7 @@
 // paid path runs with StartupHook below loaded into the host's own process.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using OnePF;
@@ -35,16 +36,21 @@ public class LobbyTests
 	{
 		HostRun host = Host();
 		string settings = "UI Root/Anchor/wnd_settings(Clone)/Window/";
-		string shown = host.Run("sounds", "click " + Lobby + "Settings", "wait 1", "show",
-			"click " + settings + "Music", "sounds", "click " + settings + "Sound", "fx cash");
+		// The sound of a Spin is heard (shown) only with Sound on.
+		string[] spin = { "click " + settings + "Close", "wait 1", "click " + Lobby + "Play", "wait 1",
+			"click UI Root/Anchor/wnd_extra_marks_present(Clone)/Window/Close", "wait 1", "click UI Root/Anchor/slots/Spin", "show" };
+		string shown = host.Run(new[] { "sounds", "click " + Lobby + "Settings", "wait 1", "show",
+			"click " + settings + "Music", "sounds", "click " + settings + "Sound", "fx cash" }.Concat(spin).ToArray());
+		Assert.DoesNotContain("Spin Button playing", shown);
 		Assert.Contains("Music (click) [x]", shown);
 		Assert.Contains("Sound (click) [x]", shown);
 		Assert.Equal(new[] { "[sounds] intro", "[sounds]", "[sounds]" }, Lines(shown, "[sounds]"));
 		Assert.Equal(0, (int)host.Prefs()["ENABLE_MUSIC"]);
 		Assert.Equal(0, (int)host.Prefs()["ENABLE_SOUND"]);
 
-		shown = host.Run("sounds", "click " + Lobby + "Settings", "wait 1", "show",
-			"click " + settings + "Music", "click " + settings + "Sound", "fx cash");
+		shown = host.Run(new[] { "sounds", "click " + Lobby + "Settings", "wait 1", "show",
+			"click " + settings + "Music", "click " + settings + "Sound", "fx cash" }.Concat(spin).ToArray());
+		Assert.Contains("\nSpin Button playing=Spin Button\n", shown);
 		Assert.Contains("Music (click) [ ]", shown);
 		Assert.Contains("Sound (click) [ ]", shown);
 		Assert.Equal(new[] { "[sounds]", "[sounds] intro, cash" }, Lines(shown, "[sounds]"));

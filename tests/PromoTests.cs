@@ -138,8 +138,9 @@ public class PromoTests
 	{
 		using (Server server = new Server()) {
 			string shown = server.Host().Run("click UI Root/Anchor/lobby/Promo", "wait 1",
-				"click " + Window + "Panel/Grid/Item(Clone)/Open");
+				"click " + Window + "Panel/Grid/Item(Clone)/Open", "click " + Window + "Panel/Grid/Item(Clone)#3/Open");
 			Assert.Contains("[device] OpenURL https://play.google.com/store/apps/details?id=com.example.luckyreels\n", shown);
+			Assert.Contains("[device] OpenURL https://play.google.com/store/apps/details?id=com.example.goldrush\n", shown);
 		}
 	}
 

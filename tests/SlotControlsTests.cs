@@ -78,7 +78,9 @@ public class SlotControlsTests
 	public void AutoSpinKeepsSpinningUntilSwitchedOffAndStopsWhenCoinsRunShort()
 	{
 		HostRun host = new HostRun();
-		ShownTree[] shows = ShownTree.All(host.Run(StartTests.Then("seed 5", Auto, "wait 12", "show", Auto, "wait 8", "show")));
+		// A press on the locked Spin does not reach it: auto stays on.
+		ShownTree[] shows = ShownTree.All(host.Run(StartTests.Then("seed 5", Auto, "wait 1", "press " + Spin, "release " + Spin,
+			"wait 11", "show", Auto, "wait 8", "show")));
 		Assert.DoesNotContain("ico_lamp_red", shows[0].Line("slots/Auto/Lamp"));
 		Assert.Contains("ico_lamp_red", shows[1].Line("slots/Auto/Lamp"));
 		Assert.False(shows[0].TakesClicks("slots/Bet"));

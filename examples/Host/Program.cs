@@ -52,8 +52,8 @@ static class Program
 			switch (command) {
 			case "": break;
 			case "click": Click(arg); break;
-			case "press": Touch(arg, "OnPress", true); break;
-			case "release": Touch(arg, "OnPress", false); break;
+			case "press": UICamera.Notify(Target(arg), "OnPress", true); break;
+			case "release": UICamera.Notify(Target(arg), "OnPress", false); break;
 			case "back": EngineLoop.RaiseKey(KeyCode.Escape); break;
 			case "wait": Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 			case "seed": UnityEngine.Random.InitState(int.Parse(arg)); break;
@@ -95,38 +95,47 @@ static class Program
 		}
 	}
 
+	// A segment NAME#N after the first picks the N-th active child of that name, counting from 1.
+	// A touch does not reach an object whose collider is off.
 	static GameObject Target(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		int hash = path.IndexOf('#');
+		int cut = hash < 0 ? path.Length : Math.Max(path.LastIndexOf('/', hash), 0);
+		GameObject go = GameObject.Find(path.Substring(0, cut));
+		foreach (string part in path.Substring(cut).Split('/', StringSplitOptions.RemoveEmptyEntries)) {
+			string[] nameAndIndex = part.Split('#');
+			int n = nameAndIndex.Length > 1 ? int.Parse(nameAndIndex[1]) : 1;
+			Transform found = null;
+			for (int i = 0; go != null && found == null && i < go.transform.childCount; i++) {
+				Transform child = go.transform.GetChild(i);
+				if (child.name == nameAndIndex[0] && child.gameObject.activeSelf && --n == 0) {
+					found = child;
+				}
+			}
+			go = found == null ? null : found.gameObject;
+		}
 		if (go == null) {
 			Console.WriteLine("no active object " + path);
+			return null;
+		}
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) {
+			Console.WriteLine("ignored " + path + " (it takes no clicks now)");
+			return null;
 		}
 		return go;
 	}
 
-	// A tap as NGUI delivers it; a touch does not reach an object whose collider is off.
+	// A tap as NGUI delivers it.
 	static void Click(string path)
 	{
 		GameObject go = Target(path);
 		if (go == null) {
 			return;
 		}
-		Collider collider = go.GetComponent<Collider>();
-		if (collider != null && !collider.enabled) {
-			Console.WriteLine("ignored " + path + " (it takes no clicks now)");
-			return;
-		}
 		UICamera.Notify(go, "OnPress", true);
 		UICamera.Notify(go, "OnPress", false);
 		UICamera.Notify(go, "OnClick", null);
-	}
-
-	static void Touch(string path, string message, bool pressed)
-	{
-		GameObject go = Target(path);
-		if (go != null) {
-			UICamera.Notify(go, message, pressed);
-		}
 	}
 
 	// The renderer's stand-in: the active objects as a tree, with what each one shows.
@@ -143,10 +152,14 @@ static class Program
 	{
 		StringBuilder text = new StringBuilder(new string(' ', 2 * depth)).Append(t.name);
 		foreach (Component c in t.GetComponents<Component>()) {
-			if (c is UILabel && ((UILabel)c).enabled) {
+			if (c is UIWidget && ((UIWidget)c).alpha == 0f) {
+				continue;
+			} else if (c is UILabel && ((UILabel)c).enabled) {
 				text.Append(" \"").Append(((UILabel)c).text).Append('"');
 			} else if (c is UISprite && ((UISprite)c).enabled) {
 				text.Append(" sprite=").Append(((UISprite)c).spriteName);
+			} else if (c is UI2DSprite && ((UI2DSprite)c).enabled && ((UI2DSprite)c).sprite2D != null) {
+				text.Append(" sprite=").Append(((UI2DSprite)c).sprite2D.name);
 			} else if (c is UICheckbox) {
 				text.Append(((UICheckbox)c).isChecked ? " [x]" : " [ ]");
 			} else if (c is UISlider) {

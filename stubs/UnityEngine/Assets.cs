@@ -103,9 +103,10 @@ namespace UnityEngine
 
 	public class Sprite : Object { }
 
+	// Blank, with a nominal length of 1 s, so that a sound is heard (shown) for a while.
 	public class AudioClip : Object
 	{
-		public float length { get; internal set; }
+		public float length { get; internal set; } = 1f;
 	}
 
 	// Stands in for a downloaded bundle: LoadAsset gives a blank placeholder of the type asked for.
