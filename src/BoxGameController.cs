@@ -3,8 +3,8 @@
  * texture, hides bonus_obj and deals shuffled bonuses to the boxes. The closed-texture callback
  * fades the boxes in and only then starts the opened-texture download, so the two loads happen one
  * after the other. OnClickBox disables every collider so only one pick counts, and a tween calls
- * OnEndTweenClick by name to hide the window. OnDestroy detaches the shared materials and unloads
- * both textures.
+ * OnEndTweenClick by name to hide the window. OnDestroy detaches and destroys the shared materials
+ * and unloads the textures they hold.
  */
 using System;
 using System.Collections.Generic;
@@ -125,9 +125,14 @@ public class BoxGameController:MonoBehaviour
       boxes[i].texture_close_box.material = null;
     }
 
-    // Releases the downloaded textures by name after they have been detached from every box.
-    ResourcesDownloader.Unload(opened_material.mainTexture.name,EResourceType.texture);
-    ResourcesDownloader.Unload(closed_material.mainTexture.name,EResourceType.texture);
+    // Releases the downloaded textures by name after they have been detached from every box; a
+    // texture still downloading has none to release.
+    if (opened_material.mainTexture != null)
+      ResourcesDownloader.Unload(opened_material.mainTexture.name,EResourceType.texture);
+    if (closed_material.mainTexture != null)
+      ResourcesDownloader.Unload(closed_material.mainTexture.name,EResourceType.texture);
+    Destroy(opened_material);
+    Destroy(closed_material);
     opened_material = null;
     closed_material = null;
   }

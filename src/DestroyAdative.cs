@@ -69,7 +69,7 @@ public bool disableNew = false;
 	
 	void startGreen()
 	{
-		GetComponent<ParticleSystem>().startColor = new Color(1,1,0.050980393f);
+		GetComponent<ParticleSystem>().startColor = new Color(0.050980393f,1,0.050980393f);
 	}
 	void startYellow()
 	{

@@ -47,7 +47,7 @@ public class LineInfo
 		for (int i = 0; i < pivots.Length; i ++)
 		{
 			// no barabans with this index
-			if (!table.ContainsKey(i) || table[i].Length < pivots[i])
+			if (!table.ContainsKey(i) || table[i].Length <= pivots[i])
 			{
 				return -1;
 			}

@@ -60,7 +60,7 @@ public class ResourcesDownloader : MonoBehaviour {
                     resInfo.recource = Resources.Load("Music/" + resInfo.name, typeof(AudioClip)) as AudioClip;
                 } break;
         }
-        resInfo.Notify();
+        if (resInfo.recource != null) { resInfo.Notify(); }
     }
 
     public void StartDownload(ResourceInfo resInfo) {

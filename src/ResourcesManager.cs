@@ -30,8 +30,8 @@ public class ResourcesManager : MonoBehaviour {
         if (prefabs == null) { return null; }
         GameObject prefab = null;
         foreach (var item in prefabs) {
-            prefab = item;
-            if (prefab.name == name) {
+            if (item.name == name) {
+                prefab = item;
                 break;
             }
         }
@@ -42,8 +42,8 @@ public class ResourcesManager : MonoBehaviour {
         if (sounds == null) { return null; }
         AudioClip audio = null;
         foreach (var item in sounds) {
-            audio = item;
-            if (audio.name == name) {
+            if (item.name == name) {
+                audio = item;
                 break;
             }
         }

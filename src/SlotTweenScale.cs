@@ -53,9 +53,8 @@ public class SlotTweenScale : MonoBehaviour {
 			//#####################################################################
 			if(eventReciever != null && !String.IsNullOrEmpty(functionName)) {
 				eventReciever.SendMessage(functionName,SendMessageOptions.DontRequireReceiver);
-				
-				GameObject.Destroy(this);			
 			}
+			GameObject.Destroy(this);
 			//#####################################################################
 		}				
 	}	

@@ -217,6 +217,8 @@ public class SoundManager : MonoBehaviour {
 		
 		AudioClip clip = ResourcesManager.instance.LoadSound(clip_name);
 		OnBgMusicLoaded(clip, null);
+		audioSourceMusic.volume = volume;
+		audioSourceMusic.pitch = pitch;
 	}
 	
 	private void OnBgMusicLoaded(object sender, EventArgs e) {

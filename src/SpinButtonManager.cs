@@ -25,8 +25,8 @@ public class SpinButtonManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Pressing while auto-spin is on only switches auto off; releasing the press always requests a
-	/// spin.
+	/// Pressing while auto-spin is on only switches auto off; releasing a press that is still held
+	/// requests a spin.
 	/// </summary>
 	void OnPress(bool pressed) {
 		if(pressed) {
@@ -40,7 +40,9 @@ public class SpinButtonManager : MonoBehaviour {
 		}
 		else {
 			pressBegin = 0;
-			SendSpin();
+			if(isPressed) {
+				SendSpin();
+			}
 		}
 		
 		isPressed = pressed;

@@ -87,7 +87,7 @@ public class TweenValue : UITweener
 		comp.to = targetValue;
 		return comp;
 	}
-	        static public TweenValue BeginUILabel (GameObject go, Transform target, float duration, float fromValue, float targetValue, string format = "")
+	        static public TweenValue BeginUILabel (GameObject go, Transform target, float duration, float fromValue, float targetValue, string format = "{0}")
 	        {
 		                TweenValue comp = UITweener.Begin<TweenValue> (go, duration);
 		                comp.eventReceiver = go;

@@ -61,6 +61,7 @@ public class UIBarabanSprite : UISprite
         if (myAnimation != null)
         {
             Destroy(myAnimation.gameObject);
+            myAnimation = null;
         }
         spriteName = m_markInfo.spriteName;
     }
@@ -107,9 +108,12 @@ public class UIBarabanSprite : UISprite
         myAnimation.framesPerSecond = fps;
         myAnimation.ResetToBeginning();
         // Waits briefly so the animation is showing before this sprite switches to its animation
-        // sprite name.
+        // sprite name, unless a reset has removed the animation meanwhile.
         yield return new WaitForSeconds(0.1f);
-        spriteName = m_markInfo.animationInfo.sprite;
+        if (myAnimation != null)
+        {
+            spriteName = m_markInfo.animationInfo.sprite;
+        }
     }
 
     /// <summary>
@@ -123,6 +127,7 @@ public class UIBarabanSprite : UISprite
         if (myAnimation != null)
         {
             Destroy(myAnimation.gameObject);
+            myAnimation = null;
         }
     }
 
@@ -131,5 +136,10 @@ public class UIBarabanSprite : UISprite
         UISlotController.AnimateBonusEvent -= AnimateBonus;
         UISlotController.AnimateScatterEvent -= AnimateScatter;
         UISlotController.OnSpinEvent -= ResetAnimation;
+        // The animation is a sibling, so it does not go with this sprite by itself.
+        if (myAnimation != null)
+        {
+            Destroy(myAnimation.gameObject);
+        }
     }
 }

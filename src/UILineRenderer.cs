@@ -210,7 +210,9 @@ public class UILineRenderer : UITexture
     Vector3 p2_1 = v2_1 + (v2_1-v2_2).normalized*100;
     Vector3 p2_2 = v2_2 + (v2_2-v2_1).normalized*100;
     
-    return this.getPointOfIntersection(p1_1,p1_2,p2_1,p2_2);
+    Vector3 cross = this.getPointOfIntersection(p1_1,p1_2,p2_1,p2_2);
+    // No crossing (parallel edges at a straight joint): the edge's own end is the corner.
+    return cross == p1_2 ? v1_2 : cross;
     
  
   }

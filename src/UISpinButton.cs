@@ -21,6 +21,7 @@ public class UISpinButton : MonoBehaviour
         UISlotController.OnSpinEvent += OnSpinEvent;
         UISlotController.OnStopEvent += OnStopEvent;
         UISlotController.OnCanStopEvent += OnCanStopEvent;
+        UIAutoSpinButton.OnAutoSpinModeEvent += OnAutoSpin;
     }
 
     void OnSpinEvent()
@@ -30,6 +31,15 @@ public class UISpinButton : MonoBehaviour
         if (UIAutoSpinButton.AutoMode)
         {
             LockWidgets(true);
+        }
+    }
+
+    void OnAutoSpin(bool autoSpin)
+    {
+        // Auto switched off between spins: the stop event that kept the button locked has passed.
+        if (!autoSpin && !UISlotController.isPlaying)
+        {
+            LockWidgets(false);
         }
     }
 
@@ -105,5 +115,6 @@ public class UISpinButton : MonoBehaviour
         UISlotController.OnSpinEvent -= OnSpinEvent;
         UISlotController.OnStopEvent -= OnStopEvent;
         UISlotController.OnCanStopEvent -= OnCanStopEvent;
+        UIAutoSpinButton.OnAutoSpinModeEvent -= OnAutoSpin;
     }
 }

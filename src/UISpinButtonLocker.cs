@@ -45,6 +45,10 @@ public class UISpinButtonLocker : MonoBehaviour {
 	void OnAutoSpin(bool autoSpin) {
 		if(lock_on_auto_spins) {
 			is_locked_auto_spins = autoSpin;
+			// Switched off between spins, no stop event comes to unlock.
+			if(!autoSpin && !UISlotController.isPlaying) {
+				Unlock();
+			}
 		}
 	}
 	

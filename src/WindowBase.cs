@@ -99,7 +99,7 @@ public class WindowBase : MonoBehaviour
             SoundManager.PlayFX("window-close", false);
         }
         if (backgound_shadow != null)
-            TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, get_shadow_alfa());
+            TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, 0f);
         if (window != null)
         {
             SlotTweenScale ts = SlotTweenScale.Begin(window.gameObject, ETweenType.window_hide, Vector3.one);

@@ -53,8 +53,13 @@ public class WindowData {
 			
 			transform = go.transform;
 		}
-		catch (Exception)
+		catch (Exception e)
 		{
+			// Reported; a queued window that never came up leaves the queue so the next one shows.
+			Debug.LogException(e);
+			if(windowBase == null && !isModal) {
+				WindowManager.on_window_not_shown(this);
+			}
 		}
 	}
 }

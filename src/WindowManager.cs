@@ -21,10 +21,13 @@ public class WindowManager {
 	public static void show_modal_window(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_evnt = null) {
 		modal_window = new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_evnt, isModal = true};
 		modal_window.show();
+		if(modal_window.transform == null) {
+			return;
+		}
 		
-		Vector3 pos = modal_window.transform.parent.localPosition;
+		Vector3 pos = modal_window.transform.localPosition;
 		pos.z = GetDept();
-		modal_window.transform.parent.localPosition = pos;
+		modal_window.transform.localPosition = pos;
 	}
 	public static float GetDept() {
 		
@@ -134,6 +137,12 @@ public class WindowManager {
 		current_window = null;
 		windowsList.Remove(wnd);
 		
+		show_next_window();
+	}
+	
+	internal static void on_window_not_shown(WindowData wnd) {
+		windowsList.Remove(wnd);
+		current_window = null;
 		show_next_window();
 	}
 	

@@ -159,16 +159,30 @@ public class WindowQueueRules
 		}
 		int closed = 0;
 		List<string> shown = new List<string>();
-		WindowManager.show_windows_list(() => closed++);
-		while (closed == 0 && shown.Count < 10) {
-			WindowBase window = anchor.GetChild(anchor.childCount - 1).GetComponent<WindowBase>();
-			shown.Add(window.name);
-			window.hide();
+		void ShowAll()
+		{
+			shown.Clear();
+			int before = closed;
+			WindowManager.show_windows_list(() => closed++);
+			while (closed == before && shown.Count < 10) {
+				WindowBase window = anchor.GetChild(anchor.childCount - 1).GetComponent<WindowBase>();
+				shown.Add(window.name);
+				window.hide();
+			}
 		}
+		ShowAll();
 		Assert.Equal(new[] { "wnd_level_up(Clone)", "wnd_big_win(Clone)", "wnd_free_spin_animation(Clone)",
 			"wnd_bonus_game_box(Clone)", "wnd_rate_us(Clone)" }, shown);
 		Assert.Equal(1, closed);
 		Assert.Equal(0, WindowManager.WindowsCountInList);
+
+		// A window whose prefab is missing is skipped (no other window in its place), and the queue goes on.
+		resources.prefabs = prefabs.FindAll(prefab => prefab.name != "wnd_big_win").ToArray();
+		WindowManager.add_window_to_show_list(EGameWindow.wnd_rate_us);
+		WindowManager.add_window_to_show_list(EGameWindow.wnd_big_win);
+		ShowAll();
+		Assert.Equal(new[] { "wnd_rate_us(Clone)" }, shown);
+		Assert.Equal(2, closed);
 	}
 }
 

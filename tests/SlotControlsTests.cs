@@ -93,6 +93,12 @@ public class SlotControlsTests
 			"wait 10", Auto, "wait 8");
 		Assert.True((double)host.Prefs()["total_bets"] >= bets + 2 * 2.25);
 
+		// Auto switched off during such a hold: letting go asks for no further spin.
+		double held = (double)host.Prefs()["total_bets"];
+		host.Run("click UI Root/Anchor/lobby/Play", "wait 1", "seed 5", "press " + Spin, "wait 1.5", Auto, "wait 6",
+			"release " + Spin, "wait 1");
+		Assert.Equal(held + 2.25, (double)host.Prefs()["total_bets"], 3);
+
 		// Coins for one spin only: the second is refused, auto stops and the coins shop opens.
 		host.SetPrefs(prefs => prefs["coins"] = 3.5);
 		// One Spin tap with too few coins opens the shop once.
@@ -121,5 +127,11 @@ public class SlotControlsTests
 		Assert.True(shows[2].TakesClicks("slots/Spin"));
 		Assert.True(shows[3].Has("lobby"));
 		Assert.False(shows[3].Has("slots"));
+
+		// Back in the pause between two auto spins, after the stop that kept them locked: the controls unlock.
+		ShownTree paused = ShownTree.All(new HostRun().Run(StartTests.Then("seed 5", Auto, "wait 5.8", "back", "wait 2",
+			"show")))[0];
+		Assert.True(paused.TakesClicks("slots/Bet"));
+		Assert.True(paused.TakesClicks("slots/Spin"));
 	}
 }
