@@ -1,10 +1,8 @@
 /*
  * Answers device questions from Unity by calling Android through JNI. It launches an installed app
  * or opens its store page, reports whether the network is connected and its type name, decides
- * whether the screen is tablet sized, and returns an encrypted device id. Network info and
- * configuration are fetched from the current activity on first use and cached in fields. Later
- * calls therefore reuse that first snapshot, while a null network info is fetched again on the
- * next call.
+ * whether the screen is tablet sized, and returns an encrypted device id. Network info is fetched
+ * from the current activity on every call; the configuration on first use, then cached in a field.
  */
 using UnityEngine;
 using System.Security.Cryptography;
@@ -54,6 +52,8 @@ public class AndroidConfig  {
 			contextClass = new AndroidJavaClass("android.content.Context");
 		}
 
+		// Asked anew on every call: the device may have gone offline or changed networks since.
+		mNetworkInfo = null;
 		if(mNetworkInfo==null) {
 			AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -78,6 +78,8 @@ public class AndroidConfig  {
 			contextClass = new AndroidJavaClass("android.content.Context");
 		}
 
+		// Asked anew on every call: the device may have gone offline or changed networks since.
+		mNetworkInfo = null;
 		if(mNetworkInfo==null) {
 			AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))

@@ -68,6 +68,8 @@ public class GoogleAdsHandler : MonoBehaviour
   {
     if (instance == null) return;
     
+    // The closed one is released before a fresh one replaces it.
+    if (interstitial != null) interstitial.Destroy();
     interstitial = new InterstitialAd(INTERS_AD_UNIT_ID);
     AdRequest request = new AdRequest.Builder().Build();
     interstitial.LoadAd(request);

@@ -29,6 +29,9 @@ public class NotificationUtils : MonoBehaviour
         // Static flag makes this run at most once per process.
         if( notificationAdded )
             return;
+        // With no player yet there is no bonus to tell of.
+        if( World.player == null )
+            return;
 
         notificationAdded = true;
 

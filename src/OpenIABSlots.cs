@@ -50,6 +50,9 @@ public class OpenIABSlots : MonoBehaviour
     string _message = Localization.Get("lbl_notif");
     if(!String.IsNullOrEmpty(_message) && World.player!=null)
       _message = _message.Replace("&bonus_coins",World.player.get_bonus_coins().ToString());
+    // With no player yet there is no bonus time to tell of.
+    if(World.player==null)
+      return;
     DateTime _timer =  World.player.get_next_bonus_time();
     EventTimerData data = new EventTimerData();
     data.m_Time = _timer;

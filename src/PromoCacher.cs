@@ -131,13 +131,15 @@ public class PromoCacher : MonoBehaviour {
                 Directory.CreateDirectory(PromoController.FullPath);
             }
             File.WriteAllBytes(filePath, imgTexture.EncodeToPNG());
-            www.Dispose();
+            Destroy(imgTexture);
+        }
+        www.Dispose();
 
-            downloadQueue--;
-            if (downloadQueue <= 0) {
-                if (OnPromoReady != null) { OnPromoReady(); }
-                Destroy(this.gameObject);
-            }
+        // A failed image counts too, so the promos that did arrive are still announced.
+        downloadQueue--;
+        if (downloadQueue <= 0) {
+            if (OnPromoReady != null) { OnPromoReady(); }
+            Destroy(this.gameObject);
         }
     }
     private void SetTimer() {

@@ -81,7 +81,7 @@ public class Window_Promo : WindowBase
 
                 // определяем сколько страниц будет в процессе перелистывания
                 // pageLength = всему кол-ву => разделить на то, сколько будет на 1 странице, в нашем случае 12 и округлить 
-                pageLength = enumerable.ToArray().Length / iconsPerPage + 1;
+                pageLength = (enumerable.ToArray().Length + iconsPerPage - 1) / iconsPerPage;
                 // проиницилизируем страниц с иконками
                 for (int i = 0; i < pageLength; i++)
                 {

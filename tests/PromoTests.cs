@@ -87,14 +87,16 @@ public class PromoTests
 			Assert.Equal(3, Directory.GetFiles(Path.Combine(host.dataDir, "promo"), "*.data").Length);
 		}
 
-		// A server whose only promo is not new: the button without the label.
+		// A server whose promos are not new, one of them with an image that fails: the button without the label.
 		string folder = Path.Combine(Path.GetTempPath(), "promo-server-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
 		foreach (string file in new[] { "PromoServer.dll", "PromoServer.deps.json", "PromoServer.runtimeconfig.json" }) {
 			File.Copy(Path.Combine(AppContext.BaseDirectory, file), Path.Combine(folder, file));
 		}
 		File.WriteAllText(Path.Combine(folder, "promos.json"), "{\"promos\": [{\"name\": \"FruitFarm\", \"icon\": \"fruit_farm\", "
-			+ "\"url\": \"https://play.google.com/store/apps/details?id=com.example.fruitfarm\", \"new\": false}], "
+			+ "\"url\": \"https://play.google.com/store/apps/details?id=com.example.fruitfarm\", \"new\": false}, "
+			+ "{\"name\": \"GoldRush\", \"img\": \"http://otherapps.promo-server.example/icons/missing.gif\", "
+			+ "\"url\": \"https://play.google.com/store/apps/details?id=com.example.goldrush\", \"new\": false}], "
 			+ "\"preferences\": {\"spin_ad\": 20, \"other_games_rate\": 100, \"aplovin_rate\": 0, \"admob_rate\": 0}}");
 		using (Server server = new Server(folder, new string[0])) {
 			string shown = server.Host().Run("show");

@@ -22,6 +22,12 @@ namespace GoogleMobileAds.Api
 			if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
 		}
 
+		// Releases the native ad: it can no longer be shown.
+		public void Destroy()
+		{
+			loaded = false;
+		}
+
 		public bool IsLoaded()
 		{
 			return loaded;

@@ -70,14 +70,15 @@ public static class Program
 	}
 
 	// The reply PromoCacher reads: promos[] { promo { img, name, url, new } }, preferences { spin_ad, other_games_rate,
-	// aplovin_rate, admob_rate }; img points back at this server under the host the request came to.
+	// aplovin_rate, admob_rate }; img points back at this server under the host the request came to, unless the promo
+	// gives its own img.
 	static byte[] AdsReply(JsonArray promos, JsonNode preferences, string server)
 	{
 		JsonArray list = new JsonArray();
 		foreach (JsonNode promo in promos) {
 			list.Add(new JsonObject {
 				["promo"] = new JsonObject {
-					["img"] = server + "/icons/" + (string)promo["icon"] + ".png",
+					["img"] = (string)promo["img"] ?? server + "/icons/" + (string)promo["icon"] + ".png",
 					["name"] = (string)promo["name"],
 					["url"] = (string)promo["url"],
 					["new"] = (bool)promo["new"]
