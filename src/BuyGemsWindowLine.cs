@@ -90,7 +90,7 @@ public class BuyGemsWindowLine : MonoBehaviour
 	/// </summary>
 	void UpdateCoinsAndBonusPercentLabel( int value )
     {
-		labelTotal.text	        =  "=       " + to_triade_string( price.count + (int)( (float)price.count / 100f * value )   );  
+		labelTotal.text	        =  "=       " + to_triade_string( price.count + (int)( price.count / 100f * value )   );  
 		labelPercent.text		=  "+" + value.ToString() + "%";
     }
 	

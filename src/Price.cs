@@ -43,6 +43,6 @@ public class Price
 	/// </summary>
 	public int GetTotal(bool withBonus)
 	{
-		return count + (int)((float)count / 100f * GetPercent(withBonus));
+		return count + (int)(count / 100f * GetPercent(withBonus));
 	}
 }

@@ -138,7 +138,7 @@ public class ResourceInfo {
         switch (type) {
             case EResourceType.atlas: {
                     var val = (UIAtlas)recource;
-                    Resources.UnloadAsset((UnityEngine.Object)val.spriteMaterial.mainTexture);
+                    Resources.UnloadAsset(val.spriteMaterial.mainTexture);
                     recource = null;
                 } break;
             case EResourceType.texture: {

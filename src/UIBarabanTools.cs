@@ -27,19 +27,19 @@ public class UIBarabanTools
                 // Sprites are stacked one slot apart, starting at finish_position and moving
                 // against the rotation direction.
                 orthogonal_side = baraban.visible_size.y / baraban.sprite_count;
-                v3.y = baraban.finish_position.y + orthogonal_side * (float)idx;
+                v3.y = baraban.finish_position.y + orthogonal_side * idx;
                 break;
             case ERotateDirection.Up:
                 orthogonal_side = baraban.visible_size.y / baraban.sprite_count;
-                v3.y = baraban.finish_position.y - orthogonal_side * (float)idx;
+                v3.y = baraban.finish_position.y - orthogonal_side * idx;
                 break;
             case ERotateDirection.Left:
                 rotation_side = baraban.visible_size.x / baraban.sprite_count;
-                v3.x = baraban.finish_position.x + rotation_side * (float)idx;
+                v3.x = baraban.finish_position.x + rotation_side * idx;
                 break;
             case ERotateDirection.Right:
                 rotation_side = baraban.visible_size.x / baraban.sprite_count;
-                v3.x = baraban.finish_position.x - rotation_side * (float)idx;
+                v3.x = baraban.finish_position.x - rotation_side * idx;
                 break;
         }
         sprite.transform.localPosition = v3;

@@ -339,7 +339,7 @@ public class UISlotController : MonoBehaviour {
 	/// </summary>
 	float CheckBoostCounter(float score) {
 		if(m_player.get_boost_counter() > 0) {
-			score *= (float)m_player.get_boost_counter();
+			score *= m_player.get_boost_counter();
 			m_player.set_boost_counter(0);
 		}
 

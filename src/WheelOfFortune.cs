@@ -63,7 +63,7 @@ public class FortuneWheelHandler : MonoBehaviour
     {
         // The collider starts as solid, not a trigger, so it takes NGUI drag and touch input.
         _BoxCollider = transform.GetComponent<BoxCollider>();
-        (_BoxCollider as Collider).isTrigger = false;
+        _BoxCollider.isTrigger = false;
         angl = transform.localEulerAngles.z;
     }
 

@@ -90,7 +90,7 @@ public class World : MonoBehaviour
 	}
 	
 	private void InitComponents() {
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		if(GameObject.Find("OpenIAB") == null) {
 			GameObject go = new GameObject("OpenIAB");
