@@ -14,7 +14,6 @@ public class AndroidConfig  {
 	AndroidJavaObject mNetworkInfo;
 	AndroidJavaClass configClass;
 	AndroidJavaClass contextClass;
-	AndroidJavaObject intent;
 
 	AndroidJavaClass Intent = new AndroidJavaClass("android.content.Intent");
 	AndroidJavaClass Uri = new AndroidJavaClass ("android.net.Uri");

@@ -56,8 +56,7 @@ public class BuyGemsWindowManager : MonoBehaviour
 		BuyGemsWindowLine [] lines = gridCosts.gameObject.GetComponentsInChildren<BuyGemsWindowLine>( true );
 		for( int i = 0; i < lines.Length; ++i ) 
 		{
-			BuyGemsWindowLine line = lines[i].GetComponent<BuyGemsWindowLine>();
-			line.AnimateBonus();
+			lines[i].AnimateBonus();
 		}
 	}
 	

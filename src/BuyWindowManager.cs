@@ -51,8 +51,7 @@ public class BuyWindowManager : MonoBehaviour
 		BuyWindowLine [] lines = gridCosts.gameObject.GetComponentsInChildren<BuyWindowLine>( true );
 		for( int i = 0; i < lines.Length; ++i ) 
 		{
-			BuyWindowLine line = lines[i].GetComponent<BuyWindowLine>();
-			line.AnimateBonus();
+			lines[i].AnimateBonus();
 		}
 	}
 	

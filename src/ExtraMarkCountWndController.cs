@@ -11,8 +11,6 @@ public class ExtraMarkCountWndController : MonoBehaviour {
     [SerializeField]
 	private UILabel [] m_Prices;
 	
-	private Dictionary<string, UILabel> m_ProductLabel = new Dictionary<string, UILabel>();
-	
 	/// <summary>
 	/// Maps an sku to an m_Prices slot: scatter 2, wild 1, bonus 0, or -1 to ignore. The scatter
 	/// test wins when an sku has several markers, and bonus_x skus are excluded.

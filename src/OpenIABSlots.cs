@@ -64,7 +64,6 @@ public class OpenIABSlots : MonoBehaviour
  
 
   string pk = String.Empty;
-  private Inventory _inventory;
 
 
   private static void addPurchase(string sku)
@@ -117,9 +116,8 @@ public class OpenIABSlots : MonoBehaviour
 
   void Start()
   {
-    string market = String.Empty;
     pk = GameConfData.Instance.m_Public_key;
-    market = OpenIAB_Android.STORE_GOOGLE;
+    string market = OpenIAB_Android.STORE_GOOGLE;
 
     // SKUs must be mapped before OpenIAB.init runs below.
     foreach (KeyValuePair<string, Price> _price in GameConfData.Instance.m_priceManager.price)
@@ -193,7 +191,6 @@ public class OpenIABSlots : MonoBehaviour
     if (inventory != null)
     {
       Debug.Log(inventory.ToString());
-      _inventory = inventory;
     }
   }
 

@@ -19,8 +19,7 @@ public class PromoCacher : MonoBehaviour {
 
     private IEnumerator WebRequest() {
 
-        string platform = string.Empty;
-        platform = "Android";
+        string platform = "Android";
 
         string url;
 

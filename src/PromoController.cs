@@ -59,8 +59,7 @@ public class PromoController : MonoBehaviour {
         if (timeStr.Length <= 0) {
             return true;
         }
-        long time = new long();
-        time = long.Parse(timeStr);
+        long time = long.Parse(timeStr);
         return (time - DateTime.Now.ToBinary()) <= 0;
     }
 

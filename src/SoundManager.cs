@@ -114,9 +114,7 @@ public class SoundManager : MonoBehaviour {
 	// PUBLIC BG FUNCTIONS (static) 
 	//#####################################################################	
 	
-	public static void PlayBgMusic(string clipName, float volume, float pitch) {
-		string clip_name = clipName;
-		
+	public static void PlayBgMusic(string clip_name, float volume, float pitch) {
 		if(clip_name == string.Empty) {
 			StopBgMusic();
 			return;

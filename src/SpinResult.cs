@@ -19,8 +19,6 @@ public class SpinResult
 		this.slotModel = slotModel;
 		this.bet = bet;
 		this.lines_count = lines_count;
-		
-		result_table = new Dictionary<int, MarkInfo[]>();
 	}
 
 	public List<WonLineInfo> GetWonLines()

@@ -110,13 +110,12 @@ public class TimerManager : MonoBehaviour {
 		if(instance == null) 
 			return null;
 		
-		TimerInfo ret = null;
 		foreach(KeyValuePair<ETimer, TimerInfo> item in instance.timers) {
 			if(item.Key == timer) {
 				return item.Value;
 			}
 		}
-		return ret;
+		return null;
 	}
 	
 	internal static string GetTimerString(ETimer timer) {

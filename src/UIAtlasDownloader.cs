@@ -11,8 +11,7 @@ public class UIAtlasDownloader : MonoBehaviour {
     public UIAtlas replace_atlas;
 
     void Awake() {
-        string name = atlas_name;
-        ResourcesDownloader.Download(name, EResourceType.atlas, new EventHandler(OnDownload));
+        ResourcesDownloader.Download(atlas_name, EResourceType.atlas, new EventHandler(OnDownload));
     }
     
     public void Replace() {
@@ -31,18 +30,15 @@ public class UIAtlasDownloader : MonoBehaviour {
 			UIAtlas atlas2 = (UIAtlas)sender;
             atl.spriteMaterial = atlas2.spriteMaterial;
             atl.spriteList = atlas2.spriteList;
-            atl = (UIAtlas)sender;
         }
     }
 
     void OnDestroy() {
         var atl = gameObject.GetComponent<UIAtlas>();
         if (atl != null) {
-            string name = atlas_name;
             atl.spriteMaterial.mainTexture = null;
             atl.spriteMaterial = null;
-            atl = null;
-            ResourcesDownloader.Unload(name, EResourceType.atlas);
+            ResourcesDownloader.Unload(atlas_name, EResourceType.atlas);
         }
         
     }

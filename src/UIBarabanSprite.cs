@@ -32,7 +32,6 @@ public class UIBarabanSprite : UISprite
     }
 
     UISpriteAnimation myAnimation;
-    GameObject child;
 
     protected override void Awake()
     {

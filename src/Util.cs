@@ -69,9 +69,7 @@ public class Util {
 	//#####################################################################
 	
 	internal static string GetPath(string resource_name) {
-		string url = string.Empty;
-		
-			url = Application.streamingAssetsPath;
+		string url = Application.streamingAssetsPath;
 		
 		return url + "/" + resource_name + ".u3d";
 	}

@@ -64,13 +64,10 @@ public class FortuneWheelHandler : MonoBehaviour
         // The collider starts as solid, not a trigger, so it takes NGUI drag and touch input.
         _BoxCollider = transform.GetComponent<BoxCollider>();
         _BoxCollider.isTrigger = false;
-        angl = transform.localEulerAngles.z;
     }
 
     [Obfuscation(Exclude = true)]
     public bool leftRotate = false;
-
-    private float angl;
 
     #region UI_WHEEL
 
@@ -201,7 +198,6 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
         instance = this;
         wheelIsStarted = false;
         GUIWheelOfFortuneHandler.IsActive = true;
-        WheelOfFortuneData wdata = new WheelOfFortuneData();
     }
 
     void OnDestroy()
@@ -261,11 +257,8 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 	
 	private void WheelResult()
 	{
-		Dictionary<string, object> request = new Dictionary<string, object>();
 		// The prize is picked before the spin so the tween can aim at its sector.
-		int key = (int)GetWinByChance( UnityEngine.Random.Range(0, 100) );
-        request.Add("key", key);
-        rez = (WheelWin)key;
+		rez = GetWinByChance( UnityEngine.Random.Range(0, 100) );
 	}
 
     private void OnGetWheelResult(object sender, System.EventArgs e)
@@ -287,7 +280,6 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
     {
     }
 	
-	private float currentWheelAngle;
 	void SetValue(float val)
 	{
 		wheel.localEulerAngles = new Vector3( 0, 0, val );
@@ -309,11 +301,6 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 	[Obfuscation( Exclude = true )]
 	void ShowResult()
 	{
-		bool isResult = true;
-        // A missing or non-bool "result" entry leaves isResult true.
-        if (result.ContainsKey("result") && result["result"] is bool)
-			isResult = ((bool)result["result"]);
-
         if ( Util.debug )
 			Debug.Log( "RESULT = " + rez );
         Dictionary<string, string> wdic = new Dictionary<string, string>();

@@ -94,7 +94,7 @@ public class WinDoubleManager : MonoBehaviour {
             copy_boost_obj.GetComponent<UISprite>().depth += 20;
             // The copy grows to four times its size over 1.2 s while fading from 0.5 s on, then is
             // destroyed at 1.2 s.
-            TweenScale ts = TweenScale.Begin(copy_boost_obj, 1.2f, copy_boost_obj.transform.localScale * 4f);
+            TweenScale.Begin(copy_boost_obj, 1.2f, copy_boost_obj.transform.localScale * 4f);
             TweenAlpha ta = TweenAlpha.Begin(copy_boost_obj, 1.2f, 0.2f);
             ta.delay = 0.5f;
             Destroy(copy_boost_obj, 1.2f);
@@ -159,7 +159,7 @@ public class WinDoubleManager : MonoBehaviour {
 
     void calc_result()
     {
-        bool is_win_color = bgSprite.color == win_color ? true : false;
+        bool is_win_color = bgSprite.color == win_color;
         if (is_win_color)
         {
             sart_won();

@@ -60,8 +60,7 @@ public class Window_BuyCoins : WindowBase
 		var lines = gridCosts.gameObject.GetComponentsInChildren<BuyWindowLine>(true);
 		for (int i = 0; i < lines.Length; i++)
 		{
-			var _line = lines[i].GetComponent<BuyWindowLine>();
-			_line.AnimateBonus();
+			lines[i].AnimateBonus();
 		}
 	}
 

@@ -60,8 +60,7 @@ public class Window_BuyGems : WindowBase {
 		var lines = gridCosts.gameObject.GetComponentsInChildren<BuyGemsWindowLine>(true);
 		for (int i = 0; i < lines.Length; i++)
 		{
-			var _line = lines[i].GetComponent<BuyGemsWindowLine>();
-			_line.AnimateBonus();
+			lines[i].AnimateBonus();
 		}
 	}
 

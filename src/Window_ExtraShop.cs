@@ -13,7 +13,6 @@ public class Window_ExtraShop : WindowBase
 
 	[SerializeField]
     private UILabel[] m_Prices;
-    Dictionary<string, UILabel> m_ProductLabel = new Dictionary<string, UILabel>();
     
 
 	public override EGameWindow GetWindowType()

@@ -88,7 +88,6 @@ public class Window_FreeSpinAnimation : WindowBase
         }
         // Converted into this window's local space so the clone sits over the reel sprite.
         var position = base.transform.InverseTransformPoint(sprite.transform.position);
-        var position2 = GetFinishPosition1(index, total);
 
         // The highest depth draws the clone above every other widget.
         UITexture uiTexture = NGUITools.AddWidget<UITexture>(gameObject, int.MaxValue);

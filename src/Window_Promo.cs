@@ -20,8 +20,6 @@ public class Window_Promo : WindowBase
     public int iconsPerPage = 12;
     private readonly int offsetX = -375;
     private readonly int offsetY = 250;
-    float originalY;
-    float floatY;
     /// <summary>
     /// Static, so shows that failed to post add up across windows and are sent together next time.
     /// </summary>
@@ -71,7 +69,7 @@ public class Window_Promo : WindowBase
                     .Where(x => x.EndsWith(PromoController.Extension));
             var enumerable = dirs as string[] ?? dirs.ToArray();
             // One icon per file with the promo extension in the cache folder.
-            iconsAmount = enumerable.ToArray().Length;
+            iconsAmount = enumerable.Length;
             // проверяем если иконок больше чем 12(которые по дефолту проиницилизированы), тогда даём возможность перелистывать страницу
             if (iconsAmount > iconsPerPage)
             {
@@ -81,7 +79,7 @@ public class Window_Promo : WindowBase
 
                 // определяем сколько страниц будет в процессе перелистывания
                 // pageLength = всему кол-ву => разделить на то, сколько будет на 1 странице, в нашем случае 12 и округлить 
-                pageLength = (enumerable.ToArray().Length + iconsPerPage - 1) / iconsPerPage;
+                pageLength = (enumerable.Length + iconsPerPage - 1) / iconsPerPage;
                 // проиницилизируем страниц с иконками
                 for (int i = 0; i < pageLength; i++)
                 {

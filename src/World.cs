@@ -81,8 +81,7 @@ public class World : MonoBehaviour
  
 	private void InitLandscapeSupport()
 	{
-		bool rotationAllowed = false;
-			rotationAllowed = AndroidRotationLockUtil.AllowAutorotation ();
+		bool rotationAllowed = AndroidRotationLockUtil.AllowAutorotation ();
 		Screen.autorotateToPortrait = false;
 		Screen.autorotateToPortraitUpsideDown = false;
 		Screen.autorotateToLandscapeLeft = true;
