@@ -22,7 +22,7 @@ public class AndroidConfig  {
 		AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
-		AndroidJavaObject applicationInfo;
+		AndroidJavaObject launchIntent;
 
 		// Lists every installed application as an array so that package names can be compared one
 		// by one.
@@ -39,8 +39,8 @@ public class AndroidConfig  {
 		// An installed package is started through its launch intent; otherwise the package name is
 		// handed to NotificationUtils.OpenInMarket.
 		if(exist) {
-			applicationInfo = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",packageName);
-			currentActivity.Call ("startActivity",applicationInfo);
+			launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",packageName);
+			currentActivity.Call ("startActivity",launchIntent);
 		} else {
 			NotificationUtils.OpenInMarket (packageName);
 		}

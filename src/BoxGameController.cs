@@ -76,14 +76,14 @@ public class BoxGameController:MonoBehaviour
   
   void GenerateBonuses()
   {
-    // Coin prizes scale with the last stake: for a bet of 5 on 20 lines max_coins is 100, giving
+    // Coin prizes scale with the last stake: for a bet of 5 on 20 lines total_bet is 100, giving
     // prizes of 400, 800 and 1200.
-    float max_coins = World.player.get_last_bet() * World.player.get_last_bet_lines();
+    float total_bet = World.player.get_last_bet() * World.player.get_last_bet_lines();
     List<BoxBonus> bonus_list = new List<BoxBonus>
     {
-      new BoxBonus(EBonusType.coins,max_coins*4),
-      new BoxBonus(EBonusType.coins,max_coins*8),
-      new BoxBonus(EBonusType.coins,max_coins*12),
+      new BoxBonus(EBonusType.coins,total_bet*4),
+      new BoxBonus(EBonusType.coins,total_bet*8),
+      new BoxBonus(EBonusType.coins,total_bet*12),
       new BoxBonus(EBonusType.wild,UnityEngine.Random.Range(10,51)),
       new BoxBonus(EBonusType.scatter,UnityEngine.Random.Range(10,51)),
       new BoxBonus(EBonusType.gems,UnityEngine.Random.Range(5,16))

@@ -21,8 +21,8 @@ public class BuyButtonCommands : MonoBehaviour {
         if (gameObject.name.StartsWith("Button (buy)"))
         {
             // A name like "Button (buy)_10" buys "pack_10"; a name with no underscore throws.
-            string[] name = gameObject.name.Split('_');
-            OpenIABSlots.purchaseProduct("pack_" + name[1]);
+            string[] nameParts = gameObject.name.Split('_');
+            OpenIABSlots.purchaseProduct("pack_" + nameParts[1]);
         }
 	}
 }

@@ -54,20 +54,20 @@ internal class GameConfData
       {
         using (System.IO.MemoryStream memoryStream = new MemoryStream(config.bytes))
         {
-          using (BinaryReader stream = new BinaryReader(memoryStream))
+          using (BinaryReader reader = new BinaryReader(memoryStream))
           {
-            m_AppName = stream.ReadString();
-            m_BundleAndroid = stream.ReadString();
-            m_BundleIOS = stream.ReadString();
-            m_ItunesID = stream.ReadString();
-            m_BundleVersion = stream.ReadString();
+            m_AppName = reader.ReadString();
+            m_BundleAndroid = reader.ReadString();
+            m_BundleIOS = reader.ReadString();
+            m_ItunesID = reader.ReadString();
+            m_BundleVersion = reader.ReadString();
             // The version code is stored as text, and int.Parse throws FormatException if that
             // text is not a whole number.
-            m_VersionCode = int.Parse(stream.ReadString());
-            m_Public_key = stream.ReadString();
-            m_AndroidAdMobBanner = stream.ReadString();
-            m_AndroidAdMobInter = stream.ReadString();
-            m_ExtraLabelShift = stream.ReadString();
+            m_VersionCode = int.Parse(reader.ReadString());
+            m_Public_key = reader.ReadString();
+            m_AndroidAdMobBanner = reader.ReadString();
+            m_AndroidAdMobInter = reader.ReadString();
+            m_ExtraLabelShift = reader.ReadString();
           } 
         }
       }

@@ -84,14 +84,14 @@ public class LineInfo
 		}
 		if(line_go != null)
 		{
-			TweenAlpha ta = TweenAlpha.Begin(line_go, 1.5f, 0);
-			ta.from = 1f;
-			ta.method = UITweener.Method.EaseIn;
-			ta.SetOnFinished (OnEndShowLine);
+			TweenAlpha fade = TweenAlpha.Begin(line_go, 1.5f, 0);
+			fade.from = 1f;
+			fade.method = UITweener.Method.EaseIn;
+			fade.SetOnFinished (OnEndShowLine);
 
-            TweenAlpha ta2 = TweenAlpha.Begin(line_go_over, 1.5f, 0);
-            ta2.from = 1f;
-            ta2.method = UITweener.Method.EaseIn;
+            TweenAlpha fade_over = TweenAlpha.Begin(line_go_over, 1.5f, 0);
+            fade_over.from = 1f;
+            fade_over.method = UITweener.Method.EaseIn;
 		}
 
 		if (wonInfo != null)
@@ -207,8 +207,8 @@ public class LineInfo
 		g.transform.localScale = new Vector3(0.1f, 0.1f, 1);
 		
 		
-		TweenScale _t = TweenScale.Begin(g, 1, new Vector3(1, 1, 0));
-		_t.method = UITweener.Method.EaseOut;
+		TweenScale scale_tween = TweenScale.Begin(g, 1, new Vector3(1, 1, 0));
+		scale_tween.method = UITweener.Method.EaseOut;
 		
 		GameObject.Destroy(g, 1.05f);
 	}

@@ -63,7 +63,7 @@ public class OpenIABSlots : MonoBehaviour
   }
  
 
-  string pk = String.Empty;
+  string publicKey = String.Empty;
 
 
   private static void addPurchase(string sku)
@@ -116,7 +116,7 @@ public class OpenIABSlots : MonoBehaviour
 
   void Start()
   {
-    pk = GameConfData.Instance.m_Public_key;
+    publicKey = GameConfData.Instance.m_Public_key;
     string market = OpenIAB_Android.STORE_GOOGLE;
 
     // SKUs must be mapped before OpenIAB.init runs below.
@@ -133,7 +133,7 @@ public class OpenIABSlots : MonoBehaviour
             checkInventory = false,
             verifyMode = OptionsVerifyMode.VERIFY_EVERYTHING,
             storeKeys = new Dictionary<string, string> {
-        { OpenIAB_Android.STORE_GOOGLE, pk}
+        { OpenIAB_Android.STORE_GOOGLE, publicKey}
       },
             storeSearchStrategy = SearchStrategy.INSTALLER_THEN_BEST_FIT
 

@@ -137,14 +137,14 @@ public class ResourceInfo {
     public void Unload() {
         switch (type) {
             case EResourceType.atlas: {
-                    var val = (UIAtlas)recource;
-                    Resources.UnloadAsset(val.spriteMaterial.mainTexture);
+                    var atlas = (UIAtlas)recource;
+                    Resources.UnloadAsset(atlas.spriteMaterial.mainTexture);
                     recource = null;
                 } break;
             case EResourceType.texture: {
-                    var val = (Texture2D)recource;
-                    Resources.UnloadAsset(val);
-                    UnityEngine.Object.Destroy(val);
+                    var texture = (Texture2D)recource;
+                    Resources.UnloadAsset(texture);
+                    UnityEngine.Object.Destroy(texture);
                     recource = null;
                 } break;
         }

@@ -5,7 +5,7 @@ public class ScreenLobby : ScreenBase
 {
 	private static bool firstEnter = true;
 
-    private bool AdsShow;
+    private bool adShown;
 
 	public override EScreen GetScreenType()
 	{
@@ -37,10 +37,10 @@ public class ScreenLobby : ScreenBase
 	/// </summary>
 	public override void OnBack()
 	{
-		if (!AdsShow)
+		if (!adShown)
 		{
 			GoogleAdsHandler.ShowInterstitial();
-			AdsShow = true;
+			adShown = true;
 		}
 		else
 		{

@@ -49,12 +49,12 @@ public class ScreenSlots : ScreenBase
 	
 	void ShowFirstPayButton()
 	{
-		GameObject g = Resources.Load("prefabs/first_pay_button") as GameObject;
-		GameObject bi = GameObject.Instantiate(g) as GameObject;
-		bi.transform.parent = this.transform;
+		GameObject prefab = Resources.Load("prefabs/first_pay_button") as GameObject;
+		GameObject button = GameObject.Instantiate(prefab) as GameObject;
+		button.transform.parent = this.transform;
 		
-		bi.transform.localPosition = new Vector3(-574, 254, -2);
-		bi.transform.localScale = Vector3.one;
+		button.transform.localPosition = new Vector3(-574, 254, -2);
+		button.transform.localScale = Vector3.one;
 	}
 
 

@@ -102,8 +102,8 @@ public class SlotConfig
 		if (json.fields.ContainsKey("win_ration")) {
 			//Ration for each mark
 			JSON[] rations = json.ToArray<JSON> ("win_ration");
-			for (int ex_id = 0; ex_id < rations.Length; ex_id++) {
-				RationInfo rinfo = new RationInfo (rations [ex_id]);
+			for (int r_id = 0; r_id < rations.Length; r_id++) {
+				RationInfo rinfo = new RationInfo (rations [r_id]);
 				if (slotModel.marks_info.ContainsKey (rinfo.id)) {
 					slotModel.marks_info [rinfo.id].rationInfo = rinfo;
 				}

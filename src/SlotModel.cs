@@ -130,8 +130,8 @@ public class SlotModel
 			if (kvp.Value.CanInsert())
 			{
 				// Each extra mark gets at most one reel per spin.
-				int bid = Random.Range(0, barabans_info.Count);
-				exmarks.Add(kvp.Key, bid);
+				int baraban_id = Random.Range(0, barabans_info.Count);
+				exmarks.Add(kvp.Key, baraban_id);
 			}
 		}
 		return exmarks;

@@ -164,14 +164,14 @@ public class SoundManager : MonoBehaviour {
 		
 		AudioClip clip = load_fx(clip_name, save_to_cache);
 		if(clip != null) {
-			GameObject go_cache_fx = new GameObject(clip_name);
-			AudioSource source = go_cache_fx.AddComponent<AudioSource>();
+			GameObject fx_object = new GameObject(clip_name);
+			AudioSource source = fx_object.AddComponent<AudioSource>();
 			source.volume = volume;
 			source.pitch = pitch;
 			source.clip = clip;
 			source.Play();
 			
-			Destroy(go_cache_fx, clip.length / pitch);
+			Destroy(fx_object, clip.length / pitch);
 		}
 		
 	}
@@ -200,9 +200,9 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	private void stop_fx(string clip_name) {
-		GameObject go_cache_fx = GameObject.Find(clip_name);
-		if(go_cache_fx != null) {
-			Destroy (go_cache_fx);
+		GameObject fx_object = GameObject.Find(clip_name);
+		if(fx_object != null) {
+			Destroy (fx_object);
 		}
 	}
 	//#####################################################################

@@ -32,16 +32,16 @@ public class SpinResult
 	public void AddToResult(int baraban_id, List<MarkInfo> marksList)
 	{
 		int way_size = slotModel.barabans_info[baraban_id].marks_on_screen;
-        List<MarkInfo> temp = marksList.GetRange(marksList.Count - way_size, way_size);
-        temp.Reverse();
+        List<MarkInfo> visible_marks = marksList.GetRange(marksList.Count - way_size, way_size);
+        visible_marks.Reverse();
         
 		if(result_table.ContainsKey(baraban_id))
 		{
-			result_table[baraban_id] = temp.ToArray();
+			result_table[baraban_id] = visible_marks.ToArray();
 		}
 		else
 		{
-            result_table.Add(baraban_id, temp.ToArray());
+            result_table.Add(baraban_id, visible_marks.ToArray());
 		}
 	}
 
@@ -87,19 +87,19 @@ public class SpinResult
 		// Line ids start at 1, so lines_count selects ids 1..lines_count; missing ids are skipped.
 		for (int line_id = 1; line_id <= lines_count; line_id ++)
 		{
-			MarkInfo mi = null;
+			MarkInfo mark = null;
 		    if (slotModel.lines_info.ContainsKey(line_id))
 		    {
-		        int check_result = slotModel.lines_info[line_id].CheckWonDeep(result_table, ref mi);
+		        int line_deep = slotModel.lines_info[line_id].CheckWonDeep(result_table, ref mark);
 		    
-		        if (mi != null)
+		        if (mark != null)
 		        {
 		            // Throws if the mark has no ration. A -1 depth gives a 0 ration, so no win is
 		            // recorded.
-		            float result = bet * mi.rationInfo.GetRation(check_result);
+		            float result = bet * mark.rationInfo.GetRation(line_deep);
 		            if (result > 0)
 		            {
-		                won_lines.Add(new WonLineInfo(line_id, result, check_result));
+		                won_lines.Add(new WonLineInfo(line_id, result, line_deep));
 		                total_result += result;
 		            }
 		        }   

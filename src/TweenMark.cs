@@ -5,18 +5,18 @@ using UnityEngine;
 /// curve's last key.
 /// </summary>
 public class TweenMark : IgnoreTimeScale {
-	float startTime = 0;
+	float elapsedTime = 0;
 	float playTime = 0;
 	AnimationCurve curve;
 	Vector3 m_scale = Vector3.one;
 
 	void Update() {
 		float delta = UpdateRealTimeDelta();
-		startTime += delta;
+		elapsedTime += delta;
 		
-		transform.localScale = m_scale * curve.Evaluate(startTime);
+		transform.localScale = m_scale * curve.Evaluate(elapsedTime);
 
-		if(startTime >= playTime) {
+		if(elapsedTime >= playTime) {
 			Destroy(this);
 		}
 	}

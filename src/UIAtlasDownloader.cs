@@ -16,10 +16,10 @@ public class UIAtlasDownloader : MonoBehaviour {
     
     public void Replace() {
         if (find_atlas == null || replace_atlas == null) { return; }
-        var atlases = (UISprite[])FindSceneObjectsOfType(typeof(UISprite));
-        for (int i = 0; i < atlases.Length; i++) {
-                if (atlases[i].atlas == find_atlas) {
-                    atlases[i].atlas = replace_atlas;
+        var sprites = (UISprite[])FindSceneObjectsOfType(typeof(UISprite));
+        for (int i = 0; i < sprites.Length; i++) {
+                if (sprites[i].atlas == find_atlas) {
+                    sprites[i].atlas = replace_atlas;
                 }
         }
     }
@@ -27,9 +27,9 @@ public class UIAtlasDownloader : MonoBehaviour {
     void OnDownload(object sender, EventArgs e) {
         if (sender != null) {
             var atl = gameObject.GetComponent<UIAtlas>();
-			UIAtlas atlas2 = (UIAtlas)sender;
-            atl.spriteMaterial = atlas2.spriteMaterial;
-            atl.spriteList = atlas2.spriteList;
+			UIAtlas downloadedAtlas = (UIAtlas)sender;
+            atl.spriteMaterial = downloadedAtlas.spriteMaterial;
+            atl.spriteList = downloadedAtlas.spriteList;
         }
     }
 

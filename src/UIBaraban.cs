@@ -47,7 +47,7 @@ public class UIBaraban : MonoBehaviour
     float                       last_pos;
     bool                        isPaused;
 
-    public void Generate(List<MarkInfo> initSprites)
+    public void Generate(List<MarkInfo> initMarks)
     {
         if (rotateDirection == ERotateDirection.None)
         {
@@ -56,11 +56,11 @@ public class UIBaraban : MonoBehaviour
 
         UIBarabanTools.CalcProperties(this);
 
-        for (int i = 0; i < initSprites.Count; i++)
+        for (int i = 0; i < initMarks.Count; i++)
         {
-            // Inserting at the front reverses initSprites, so the last mark ends up first in
+            // Inserting at the front reverses initMarks, so the last mark ends up first in
             // spriteList.
-            spriteList.Insert(0, UIBarabanTools.GenerateSprite(this, initSprites[i], i));
+            spriteList.Insert(0, UIBarabanTools.GenerateSprite(this, initMarks[i], i));
         }
     }
 
@@ -75,9 +75,9 @@ public class UIBaraban : MonoBehaviour
             {
                 // Example: start 400, finish -400, sprite at 350, delta 30 gives 800 - 50 + 30 =
                 // 780, so 0.3 s at 2600.
-                float yVal = start_position.y - finish_position.y - (start_position.y - sprite.transform.localPosition.y) + backRotationDelta;
-                float tweenTime = yVal / speed_rotation;
-                TweenValue tv = TweenValue.Begin(gameObject, tweenTime, yVal);
+                float distance = start_position.y - finish_position.y - (start_position.y - sprite.transform.localPosition.y) + backRotationDelta;
+                float tweenTime = distance / speed_rotation;
+                TweenValue tv = TweenValue.Begin(gameObject, tweenTime, distance);
                 tv.method = UITweener.Method.Linear;
                 tv.SetOnFinished(() =>
                 {
@@ -122,15 +122,15 @@ public class UIBaraban : MonoBehaviour
     /// Takes the last sprite_count marks as the result, keeping their order, and removes them from
     /// the caller's list, which then becomes the spinning strip. Needs at least sprite_count items.
     /// </summary>
-    public void InitMarkList(List<MarkInfo> spriteList)
+    public void InitMarkList(List<MarkInfo> marks)
     {
         marksResult.Clear();
         for (int i = 0; i < sprite_count; i++)
         {
-            marksResult.Insert(0, spriteList[spriteList.Count - 1]);
-            spriteList.RemoveAt(spriteList.Count - 1);
+            marksResult.Insert(0, marks[marks.Count - 1]);
+            marks.RemoveAt(marks.Count - 1);
         }
-        marksList = spriteList;
+        marksList = marks;
     }
 
     public void Spin(float time_rotation, float delay)

@@ -17,7 +17,7 @@ public class UIBarabanTools
 
         sprite.MakePixelPerfect();
 
-        Vector3     v3 = Vector3.zero;
+        Vector3     position = Vector3.zero;
         float        rotation_side = 0f;
         float        orthogonal_side = 0f;
 
@@ -27,22 +27,22 @@ public class UIBarabanTools
                 // Sprites are stacked one slot apart, starting at finish_position and moving
                 // against the rotation direction.
                 orthogonal_side = baraban.visible_size.y / baraban.sprite_count;
-                v3.y = baraban.finish_position.y + orthogonal_side * idx;
+                position.y = baraban.finish_position.y + orthogonal_side * idx;
                 break;
             case ERotateDirection.Up:
                 orthogonal_side = baraban.visible_size.y / baraban.sprite_count;
-                v3.y = baraban.finish_position.y - orthogonal_side * idx;
+                position.y = baraban.finish_position.y - orthogonal_side * idx;
                 break;
             case ERotateDirection.Left:
                 rotation_side = baraban.visible_size.x / baraban.sprite_count;
-                v3.x = baraban.finish_position.x + rotation_side * idx;
+                position.x = baraban.finish_position.x + rotation_side * idx;
                 break;
             case ERotateDirection.Right:
                 rotation_side = baraban.visible_size.x / baraban.sprite_count;
-                v3.x = baraban.finish_position.x - rotation_side * idx;
+                position.x = baraban.finish_position.x - rotation_side * idx;
                 break;
         }
-        sprite.transform.localPosition = v3;
+        sprite.transform.localPosition = position;
         return sprite;
     }
 
@@ -101,15 +101,15 @@ public class UIBarabanTools
         switch(baraban.rotateDirection)
         {
             case ERotateDirection.Down:
-                float offset_0 = trans.localPosition.y - trans.localScale.y * 0.5f;
-                float offset_1 = trans.localPosition.y + trans.localScale.y * 0.5f;
-                if (offset_0 <= baraban.visible_rect.yMin)
+                float bottom = trans.localPosition.y - trans.localScale.y * 0.5f;
+                float top = trans.localPosition.y + trans.localScale.y * 0.5f;
+                if (bottom <= baraban.visible_rect.yMin)
                 {
-                    coefs.yMin = (baraban.visible_rect.yMin - offset_0) / trans.localScale.y;
+                    coefs.yMin = (baraban.visible_rect.yMin - bottom) / trans.localScale.y;
                 }
-                if (offset_1 >= baraban.visible_rect.yMax)
+                if (top >= baraban.visible_rect.yMax)
                 {
-                    coefs.yMax = (offset_1 - baraban.visible_rect.yMax) / trans.localScale.y;
+                    coefs.yMax = (top - baraban.visible_rect.yMax) / trans.localScale.y;
                 }
                 Debug.LogWarning( coefs.yMin);
                 break;

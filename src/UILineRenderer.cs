@@ -190,14 +190,14 @@ public class UILineRenderer : UITexture
   {
     Vector3 _v = v;
     
-    float a = Mathf.Sin(angle * Mathf.Deg2Rad);
-    float b = Mathf.Cos(angle * Mathf.Deg2Rad);
+    float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
+    float cos = Mathf.Cos(angle * Mathf.Deg2Rad);
     
     float x = _v.x;
     float y = _v.y;
     
-    _v.x = b*x-a*y;
-    _v.y = b*y+a*x;
+    _v.x = cos*x-sin*y;
+    _v.y = cos*y+sin*x;
     return _v;
   }
   

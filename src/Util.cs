@@ -59,8 +59,8 @@ public class Util {
 	
 	//#####################################################################
 	public static void MyDelay(int seconds) {
-		DateTime initialTime = DateTime.Now + TimeSpan.FromSeconds(seconds);
-		do {} while (DateTime.Now < initialTime);
+		DateTime endTime = DateTime.Now + TimeSpan.FromSeconds(seconds);
+		do {} while (DateTime.Now < endTime);
 	}
 
 	

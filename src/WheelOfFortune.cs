@@ -10,12 +10,12 @@ class FortuneArrowHandler : MonoBehaviour
     void OnTriggerStay(Collider other)
     {
         Vector3 ArrowScreenPoint = Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 CurrentPoint = Camera.main.WorldToScreenPoint(other.transform.position);
+        Vector3 PegScreenPoint = Camera.main.WorldToScreenPoint(other.transform.position);
         // Only pegs on the side the wheel is moving toward push the arrow, so it leans against the
         // spin direction.
         if (fortuneWheelHandler.leftRotate)
         {
-            if (CurrentPoint.x <= ArrowScreenPoint.x)
+            if (PegScreenPoint.x <= ArrowScreenPoint.x)
             {
                 // Angle between straight down and the arrow-to-peg direction; Vector2.Angle is
                 // unsigned, so the sign is set by spin direction.
@@ -25,7 +25,7 @@ class FortuneArrowHandler : MonoBehaviour
         }
         else
         {
-            if (CurrentPoint.x >= ArrowScreenPoint.x)
+            if (PegScreenPoint.x >= ArrowScreenPoint.x)
             {
                 float angle = Vector2.Angle(Vector3.down, Vector3.Normalize(other.transform.position - transform.position));
                 transform.localEulerAngles = new Vector3(0, 0, angle);
@@ -102,12 +102,12 @@ public class FortuneWheelHandler : MonoBehaviour
 /// </summary>
 public class WheelOfFortuneData
 {
-    internal string w1 = WheelWin.scatter.ToString();
-    internal string w2 = WheelWin.treasury.ToString();
-    internal string w3 = WheelWin.bonus.ToString();
-    internal string w4 = WheelWin.crystals.ToString();
-    internal string w5 = WheelWin.wild.ToString();
-    internal string w6 = WheelWin.magic_box.ToString();
+    internal string scatter = WheelWin.scatter.ToString();
+    internal string treasury = WheelWin.treasury.ToString();
+    internal string bonus = WheelWin.bonus.ToString();
+    internal string crystals = WheelWin.crystals.ToString();
+    internal string wild = WheelWin.wild.ToString();
+    internal string magic_box = WheelWin.magic_box.ToString();
 }
 
 public class WheelOfFortuneResult
@@ -171,24 +171,24 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
         win_dic.Add(WheelWin.scatter, 30);
         win_dic.Add(WheelWin.crystals, 10);
         
-        // 70% chance of value 2, otherwise 1, cast to WheelWinExt.
-        m_ext_win = (WheelWinExt)((UnityEngine.Random.Range(0, 100) < 70) ? 2 : 1);
+        // 70% chance of an extra pack, otherwise a discount.
+        m_ext_win = (UnityEngine.Random.Range(0, 100) < 70) ? WheelWinExt.extra_pack : WheelWinExt.discount;
 
-        int ext = 10;
+        int magicBoxPrize = 10;
         if (m_ext_win == WheelWinExt.discount)
         {
-            // Range's upper bound is exclusive for ints, so sz is 1 to 3 and the discount is 50,
-            // 100 or 150.
-            int sz = UnityEngine.Random.Range(1, 4);
-            ext = sz * 50;
+            // Range's upper bound is exclusive for ints, so discountSteps is 1 to 3 and the discount
+            // is 50, 100 or 150.
+            int discountSteps = UnityEngine.Random.Range(1, 4);
+            magicBoxPrize = discountSteps * 50;
         }
-        win_dic.Add(WheelWin.magic_box, ext);
+        win_dic.Add(WheelWin.magic_box, magicBoxPrize);
         float coins = World.player.get_bonus_coins();
         // Treasury pays half, the same or double the bonus coins: with 200 coins, 100, 200 or 400.
-        int tmp = UnityEngine.Random.Range(0, 3);
-        float kf = 1f;
-        if (tmp == 0) kf = 0.5f; if (tmp == 2) kf = 2.0f;
-        win_dic.Add(WheelWin.treasury, (int)(coins * kf));
+        int treasuryRoll = UnityEngine.Random.Range(0, 3);
+        float treasuryFactor = 1f;
+        if (treasuryRoll == 0) treasuryFactor = 0.5f; if (treasuryRoll == 2) treasuryFactor = 2.0f;
+        win_dic.Add(WheelWin.treasury, (int)(coins * treasuryFactor));
 
         m_WinMngr.Init(win_dic, m_ext_win);
     }
@@ -228,7 +228,7 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
         currentAngle = wheel.localEulerAngles.z;
         // Two full turns plus 60 degrees per prize index, jittered by up to 24 degrees so the stop
         // lands inside the 60-degree sector.
-        float target = 720 + (int)rez * 60 + UnityEngine.Random.Range(-24f, 24f); 
+        float target = 720 + (int)chosenWin * 60 + UnityEngine.Random.Range(-24f, 24f); 
         // The tween animates a value that SetValue applies to the wheel's z rotation.
         TweenValue tv = TweenValue.Begin(gameObject, 3f, target);
         tv.duration = 3f;
@@ -258,7 +258,7 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 	private void WheelResult()
 	{
 		// The prize is picked before the spin so the tween can aim at its sector.
-		rez = GetWinByChance( UnityEngine.Random.Range(0, 100) );
+		chosenWin = GetWinByChance( UnityEngine.Random.Range(0, 100) );
 	}
 
     private void OnGetWheelResult(object sender, System.EventArgs e)
@@ -274,7 +274,7 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
     }
 
     // choose available wheel win
-    WheelWin rez = WheelWin.bonus;
+    WheelWin chosenWin = WheelWin.bonus;
 
     void OnGoClick()
     {
@@ -292,23 +292,23 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 	{
         SoundManager.StopFX("wheel_fortune_spin");
         // Pause of 0.8 seconds before the result window opens.
-        var tv3 = TweenValue.Begin(gameObject, 0.8f, 10);
-        tv3.target = null;
-        tv3.eventReceiver = gameObject;
-        tv3.callWhenFinished = "ShowResult";
+        var delayTween = TweenValue.Begin(gameObject, 0.8f, 10);
+        delayTween.target = null;
+        delayTween.eventReceiver = gameObject;
+        delayTween.callWhenFinished = "ShowResult";
 	}
 	
 	[Obfuscation( Exclude = true )]
 	void ShowResult()
 	{
         if ( Util.debug )
-			Debug.Log( "RESULT = " + rez );
+			Debug.Log( "RESULT = " + chosenWin );
         Dictionary<string, string> wdic = new Dictionary<string, string>();
-        // rez is always a key added in Start, so this lookup finds a value.
-        int cnt = win_dic[rez];
+        // chosenWin is always a key added in Start, so this lookup finds a value.
+        int cnt = win_dic[chosenWin];
         // A fresh spin clears any earlier purchase bonus; a replay keeps it.
         if (!isReplay) World.player.set_wheel_purchase_bonus(0);
-        switch (rez)
+        switch (chosenWin)
         {
             case WheelWin.bonus:
                 wdic.Add("anim", "bonus");

@@ -19,7 +19,7 @@ public class WinDoubleManager : MonoBehaviour {
 
     public UISprite spriteBoost;
 
-    int clk = 0;
+    int click_count = 0;
     bool game = false;
     bool game_over = false;
     float time = 0.0f;
@@ -112,7 +112,7 @@ public class WinDoubleManager : MonoBehaviour {
 
         // prev_sum tracks coins already credited, so each round credits only the difference.
         prev_sum = win_sum = _win_sum;
-        clk = 0;
+        click_count = 0;
         // A leftover fade-to-default tween from reset would otherwise fight the blinking colour.
         if (tween_color != null) GameObject.Destroy(tween_color);
         _collider.enabled = true;
@@ -146,7 +146,7 @@ public class WinDoubleManager : MonoBehaviour {
 
     void OnClick()
     {
-        clk++;
+        click_count++;
         stop();
         int _random_value = Random.Range(0, 100);
         // The outcome is forced into blink_value and the colour, so calc_result reads the result
@@ -216,8 +216,8 @@ public class WinDoubleManager : MonoBehaviour {
 
     void on_end_set_win_text()
     {
-        // At most four clicks are played (clk counts from 1), and a loss ends the game.
-        if (blink_value == true && clk <= 3)
+        // At most four clicks are played (click_count counts from 1), and a loss ends the game.
+        if (blink_value == true && click_count <= 3)
         {
             if (!game_over)
             {
@@ -246,7 +246,7 @@ public class WinDoubleManager : MonoBehaviour {
         label_win_text.text = "WIN";
         stop();
         bgSprite.color = default_color;
-        clk = 0;
+        click_count = 0;
     }
 
     public void reset()
@@ -260,7 +260,7 @@ public class WinDoubleManager : MonoBehaviour {
         }
         stop();
         tween_color = TweenColor.Begin(bgSprite.gameObject, 0.5f, default_color);
-        clk = 0;
+        click_count = 0;
     }
 
     void OnDestroy()

@@ -33,9 +33,9 @@ public class WindowData {
 	{
 		try
 		{
-			GameObject res = ResourcesManager.instance.LoadPrefab(window_name.ToString());
+			GameObject prefab = ResourcesManager.instance.LoadPrefab(window_name.ToString());
 			
-			GameObject go = (GameObject)GameObject.Instantiate(res);
+			GameObject go = (GameObject)GameObject.Instantiate(prefab);
 
 			go.tag = "Window";
 			go.transform.parent = GameObject.Find("Anchor").transform;

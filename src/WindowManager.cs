@@ -33,10 +33,10 @@ public class WindowManager {
 		
 		float dept = 0; 
 		
-	    GameObject[] ArrayGO;
-        ArrayGO = GameObject.FindGameObjectsWithTag("Window");
+	    GameObject[] windowObjects;
+        windowObjects = GameObject.FindGameObjectsWithTag("Window");
 		 
-		foreach(GameObject go in ArrayGO) {
+		foreach(GameObject go in windowObjects) {
 			if(go.transform.localPosition.z < dept) {
 				dept = go.transform.localPosition.z;
 			}

@@ -23,7 +23,7 @@ public class Window_Promo : WindowBase
     /// <summary>
     /// Static, so shows that failed to post add up across windows and are sent together next time.
     /// </summary>
-    private static int counts;
+    private static int showCount;
     public UIButton ButtonLeft;
     public UIButton ButtonRight;
     int iconsAmount;
@@ -64,12 +64,12 @@ public class Window_Promo : WindowBase
             // The template item moves out of the grid so the grid does not lay it out.
             blankItem.transform.parent = this.transform;
             blankItem.gameObject.SetActive(false);
-            var dirs =
+            var cachedFiles =
                 Directory.GetFiles(PromoController.FullPath).OrderBy(x => x)
                     .Where(x => x.EndsWith(PromoController.Extension));
-            var enumerable = dirs as string[] ?? dirs.ToArray();
+            var files = cachedFiles as string[] ?? cachedFiles.ToArray();
             // One icon per file with the promo extension in the cache folder.
-            iconsAmount = enumerable.Length;
+            iconsAmount = files.Length;
             // проверяем если иконок больше чем 12(которые по дефолту проиницилизированы), тогда даём возможность перелистывать страницу
             if (iconsAmount > iconsPerPage)
             {
@@ -79,7 +79,7 @@ public class Window_Promo : WindowBase
 
                 // определяем сколько страниц будет в процессе перелистывания
                 // pageLength = всему кол-ву => разделить на то, сколько будет на 1 странице, в нашем случае 12 и округлить 
-                pageLength = (enumerable.Length + iconsPerPage - 1) / iconsPerPage;
+                pageLength = (files.Length + iconsPerPage - 1) / iconsPerPage;
                 // проиницилизируем страниц с иконками
                 for (int i = 0; i < pageLength; i++)
                 {
@@ -92,13 +92,13 @@ public class Window_Promo : WindowBase
                             var item = UnityEngine.Object.Instantiate(blankItem.gameObject) as GameObject;
                             item.transform.parent = grid.transform;
                             item.transform.localScale = Vector3.one;
-                            string dir;
+                            string file;
                             try
                             {
                                 // проверяем, есть ли такой файл,
                                 // если нету, то значит на данной странице иконок нету
                                 // (из-за этого возникнут пробелы)
-                                dir = enumerable[j + 4 * q + 12 * i];
+                                file = files[j + 4 * q + iconsPerPage * i];
                             }
                             catch
                             {
@@ -107,7 +107,7 @@ public class Window_Promo : WindowBase
                             TransformTools.SetActive(item, true);
                             item.transform.localPosition = Vector3.zero;
                             var promo = item.GetComponent<PromoItem>();
-                            promo.Init(Path.GetFileName(dir));
+                            promo.Init(Path.GetFileName(file));
                         }
                     }
                 }
@@ -115,7 +115,7 @@ public class Window_Promo : WindowBase
             else
             {
                 // если иконок меньше чем 12, то нету смысла начинать перелистывать
-                foreach (var dir in enumerable)
+                foreach (var file in files)
                 {
                     var item = UnityEngine.Object.Instantiate(blankItem.gameObject) as GameObject;
                     TransformTools.SetActive(item, true);
@@ -123,7 +123,7 @@ public class Window_Promo : WindowBase
                     item.transform.localScale = Vector3.one;
                     item.transform.localPosition = Vector3.zero;
                     var promo = item.GetComponent<PromoItem>();
-                    promo.Init(Path.GetFileName(dir));
+                    promo.Init(Path.GetFileName(file));
                 }
             }
         grid.repositionNow = true;
@@ -133,7 +133,7 @@ public class Window_Promo : WindowBase
     {
         const string platform = "Android";
         var form = new WWWForm();
-        form.AddField("showCount", ++counts);
+        form.AddField("showCount", ++showCount);
         form.AddField("platform", platform);
         form.AddField("package", NotificationUtils.getPackageName());
         var www = new WWW(COUNT_URL, form);
@@ -146,7 +146,7 @@ public class Window_Promo : WindowBase
         // The counter resets only on success so failed shows are resent.
         if (www.error == null)
         {
-            counts = 0;
+            showCount = 0;
         }
     }
 

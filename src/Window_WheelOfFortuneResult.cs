@@ -53,29 +53,29 @@ public class Window_WheelOfFortuneResult : WindowBase {
             // Animation frames are prefix plus number; an unknown anim name leaves the prefix
             // empty.
             var downloader = spriteWin.gameObject.AddComponent<UICachedAtlasDownloader>();
-            string name = "";
+            string prefix = "";
             if (data["anim"] == "bonus")
             {
                 spriteWin.atlas = bonus_anim;
                 spriteWin.spriteName = "a_bonus_01";
-                name = "a_bonus_";
+                prefix = "a_bonus_";
             }
 
             if (data["anim"] == "scatter")
             {
                 spriteWin.atlas = scatt_anim;
                 spriteWin.spriteName = "a_scatter_01";
-                name = "a_scatter_";
+                prefix = "a_scatter_";
             }
 
             if (data["anim"] == "wild")
             {
                 spriteWin.atlas = wild_anim;
                 spriteWin.spriteName = "a_wild_01";
-                name = "a_wild_";
+                prefix = "a_wild_";
             }
             var anim = spriteWin.gameObject.AddComponent<UISpriteAnimation>();
-            anim.namePrefix = name;
+            anim.namePrefix = prefix;
             anim.framesPerSecond = 15;
             anim.loop = true;
             // Only one of texture and sprite is shown.

@@ -22,9 +22,9 @@ public class Window_WinBigWin : WindowBase {
     public override void OnWindowShow()
     {
         base.OnWindowShow();
-        StartCoroutine(hideD());
+        StartCoroutine(PlayAndHide());
     }
-    IEnumerator hideD()
+    IEnumerator PlayAndHide()
     {
         yield return new WaitForSeconds(3);
         myCamera.SetActive(true);

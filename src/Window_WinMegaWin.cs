@@ -17,10 +17,10 @@ public class Window_WinMegaWin : WindowBase {
     public override void OnWindowShow()
     {
         base.OnWindowShow();
-        StartCoroutine(hideD());
+        StartCoroutine(PlayAndHide());
     }
     
-    IEnumerator hideD()
+    IEnumerator PlayAndHide()
     {
         yield return new WaitForSeconds(3);
         myCamera.SetActive(true);
