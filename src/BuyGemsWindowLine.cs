@@ -30,7 +30,7 @@ public class BuyGemsWindowLine : MonoBehaviour
 		labelPercent.text	= price.GetPercentText( false );
 		// The padding spaces line up the total under the 12-wide right-aligned count column.
 		labelTotal.text		= "=        " + to_triade_string( price.GetTotal( false ) );
-		labelCost.text      = GameConfData.Instance.m_priceManager.sufix + price.cost;
+		labelCost.text      = GameConfData.Instance.m_priceManager.currency_sign + price.cost;
 		// A pack flagged both ways gets both badge sets stacked at the same positions, and the
 		// most-popular background wins because it is applied last.
 		if( price.isBestValue ) 
@@ -51,9 +51,9 @@ public class BuyGemsWindowLine : MonoBehaviour
 		labelCoins.text		= to_triade_string( price.count );
 		labelPercent.text	= price.GetPercentText( false);
 		labelTotal.text		= "=        " + to_triade_string( price.GetTotal( false ) );
-		labelCost.text      = GameConfData.Instance.m_priceManager.sufix + price.cost;
-		// The store-formatted price, when present for this sku, replaces the suffix plus cost text
-		// set just above.
+		labelCost.text      = GameConfData.Instance.m_priceManager.currency_sign + price.cost;
+		// The store-formatted price, when present for this sku, replaces the currency sign plus
+		// cost text set just above.
 		if( OpenIABSlots.formatted_prices.ContainsKey( pack_name ) ) 
 		{
 			labelCost.text = OpenIABSlots.formatted_prices[ pack_name ];

@@ -28,7 +28,7 @@ public class BuyWindowLine : MonoBehaviour
 		labelCoins.text		= to_triade_string( price.count );
 		labelPercent.text	= price.GetPercentText( false );
 		labelTotal.text		= "=       " + to_triade_string( price.GetTotal( false ) );
-		labelCost.text      = GameConfData.Instance.m_priceManager.sufix + price.cost;
+		labelCost.text      = GameConfData.Instance.m_priceManager.currency_sign + price.cost;
 		// If both flags are set, both badge sets are added at the same spot, with the most-popular
 		// background last.
 		if( price.isBestValue ) 
@@ -73,8 +73,8 @@ public class BuyWindowLine : MonoBehaviour
 		labelCoins.text		= to_triade_string( price.count );
 		labelPercent.text	= price.GetPercentText( false);
 		labelTotal.text		= "=       " + to_triade_string( price.GetTotal( false ) );
-		labelCost.text      = GameConfData.Instance.m_priceManager.sufix + price.cost;
-		// The store's localized price overrides the suffix plus cost text when this sku has one.
+		labelCost.text      = GameConfData.Instance.m_priceManager.currency_sign + price.cost;
+		// The store's localized price overrides the currency sign plus cost text when this sku has one.
 		if( OpenIABSlots.formatted_prices.ContainsKey( pack_name ) ) 
 		{
 			labelCost.text = OpenIABSlots.formatted_prices[ pack_name ];

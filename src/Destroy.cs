@@ -9,11 +9,11 @@ public class Destroy : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		StartCoroutine(faid());
+		StartCoroutine(fade());
 	}
 	
 	
-	IEnumerator faid() 
+	IEnumerator fade() 
 	{
 		// Assumes a ParticleSystem on this object and a WindowBase on the parent. Mesh particles
 		// in the mega win window stay 4 seconds, everything else 2.

@@ -11,11 +11,11 @@ public bool disableNew = false;
 	
 	// Use this for initialization
 	void Start () {
-		if(!disableNew){   StartCoroutine(faid()); }
+		if(!disableNew){   StartCoroutine(fade()); }
 	}
 	
 	
-	IEnumerator faid() {
+	IEnumerator fade() {
 		yield return new WaitForSeconds(5);
 		
 		// New particles start black so they match the faded ones.

@@ -126,7 +126,7 @@ public class GameData
 		return level / 4.0f;
 	}
 
-	public static float revard_for_levelup( int level ) {
+	public static float reward_for_levelup( int level ) {
 		return 250 * level;
 	}
 

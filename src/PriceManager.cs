@@ -9,7 +9,7 @@ public class PriceManager
 	/// <summary>
 	/// Currency sign put before a cost.
 	/// </summary>
-	public string sufix = "$";
+	public string currency_sign = "$";
 
 	public Dictionary<string, Price> price = new Dictionary<string, Price>();
 

@@ -20,9 +20,9 @@ public class PromoItem : MonoBehaviour {
         int start_pos = imageName.IndexOf("__");
         labelName.text = imageName.Substring(start_pos + 2, imageName.Length - (start_pos + 2) - PromoController.Extension.Length);
 
-        string[] local_parametrs = PlayerPrefs.GetString(imageName).Split(' ');
-        store_link = local_parametrs[0];
-        is_new = Convert.ToBoolean(local_parametrs[1]);
+        string[] parameters = PlayerPrefs.GetString(imageName).Split(' ');
+        store_link = parameters[0];
+        is_new = Convert.ToBoolean(parameters[1]);
         LoadFromCache(imageName);
         if (is_new) {
             labelName.color = Color.green;

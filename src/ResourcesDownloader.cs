@@ -10,7 +10,7 @@ public class ResourcesDownloader : MonoBehaviour {
 
     public static object GetFromCache(string res_name) {
         if (cache.ContainsKey(res_name)) {
-            return cache[res_name].recource;
+            return cache[res_name].resource;
         }
         return null;
     }
@@ -22,8 +22,8 @@ public class ResourcesDownloader : MonoBehaviour {
         ResourceInfo res_info = null;
 
         if (cache.ContainsKey(res_name)) {
-            if (cache[res_name].recource != null) {
-                if (callback != null) { callback(cache[res_name].recource, null); }
+            if (cache[res_name].resource != null) {
+                if (callback != null) { callback(cache[res_name].resource, null); }
             }
             else {
                 cache[res_name].callbacks.Add(callback);
@@ -38,7 +38,7 @@ public class ResourcesDownloader : MonoBehaviour {
         if (res_info == null) { return; }
 
         DownloadFromResources(res_info);
-        if (res_info.recource == null) {
+        if (res_info.resource == null) {
             var go = new GameObject(res_name + "Res Downloader");
             var rd = go.AddComponent<ResourcesDownloader>();
             rd.StartDownload(res_info);
@@ -48,19 +48,19 @@ public class ResourcesDownloader : MonoBehaviour {
     internal static void DownloadFromResources(ResourceInfo resInfo) {
         switch (resInfo.type) {
             case EResourceType.texture: {
-                    resInfo.recource = Resources.Load(resInfo.name, typeof(Texture2D)) as Texture2D;
+                    resInfo.resource = Resources.Load(resInfo.name, typeof(Texture2D)) as Texture2D;
                 } break;
             case EResourceType.material: {
-                    resInfo.recource = Resources.Load(resInfo.name, typeof(Material)) as Material;
+                    resInfo.resource = Resources.Load(resInfo.name, typeof(Material)) as Material;
                 } break;
             case EResourceType.atlas: {
-                    resInfo.recource = Resources.Load("Atlases/" + resInfo.name, typeof(UIAtlas)) as UIAtlas;
+                    resInfo.resource = Resources.Load("Atlases/" + resInfo.name, typeof(UIAtlas)) as UIAtlas;
                 } break;
             case EResourceType.sound: {
-                    resInfo.recource = Resources.Load("Music/" + resInfo.name, typeof(AudioClip)) as AudioClip;
+                    resInfo.resource = Resources.Load("Music/" + resInfo.name, typeof(AudioClip)) as AudioClip;
                 } break;
         }
-        if (resInfo.recource != null) { resInfo.Notify(); }
+        if (resInfo.resource != null) { resInfo.Notify(); }
     }
 
     public void StartDownload(ResourceInfo resInfo) {
@@ -78,16 +78,16 @@ public class ResourcesDownloader : MonoBehaviour {
         if (w.error == null && w.assetBundle != null) {
             switch (resInfo.type) {
                 case EResourceType.texture: {
-                        resInfo.recource = w.assetBundle.LoadAsset(resInfo.name, typeof(Texture2D)) as Texture2D;
+                        resInfo.resource = w.assetBundle.LoadAsset(resInfo.name, typeof(Texture2D)) as Texture2D;
                     } break;
                 case EResourceType.material: {
-                        resInfo.recource = w.assetBundle.LoadAsset(resInfo.name, typeof(Material)) as Material;
+                        resInfo.resource = w.assetBundle.LoadAsset(resInfo.name, typeof(Material)) as Material;
                     } break;
                 case EResourceType.atlas: {
-                        resInfo.recource = w.assetBundle.LoadAsset(resInfo.name, typeof(UIAtlas)) as UIAtlas;
+                        resInfo.resource = w.assetBundle.LoadAsset(resInfo.name, typeof(UIAtlas)) as UIAtlas;
                     } break;
                 case EResourceType.sound: {
-                        resInfo.recource = w.assetBundle.LoadAsset(resInfo.name, typeof(AudioClip)) as AudioClip;
+                        resInfo.resource = w.assetBundle.LoadAsset(resInfo.name, typeof(AudioClip)) as AudioClip;
                     } break;
             }
             resInfo.Notify();
@@ -126,7 +126,7 @@ public class ResourceInfo {
     public EResourceType type;
     public bool in_theme = false;
     public List<EventHandler> callbacks = new List<EventHandler>();
-    public object recource = null;
+    public object resource = null;
 
     public ResourceInfo(string name, EResourceType type, EventHandler callback) {
         this.name = name;
@@ -137,15 +137,15 @@ public class ResourceInfo {
     public void Unload() {
         switch (type) {
             case EResourceType.atlas: {
-                    var atlas = (UIAtlas)recource;
+                    var atlas = (UIAtlas)resource;
                     Resources.UnloadAsset(atlas.spriteMaterial.mainTexture);
-                    recource = null;
+                    resource = null;
                 } break;
             case EResourceType.texture: {
-                    var texture = (Texture2D)recource;
+                    var texture = (Texture2D)resource;
                     Resources.UnloadAsset(texture);
                     UnityEngine.Object.Destroy(texture);
-                    recource = null;
+                    resource = null;
                 } break;
         }
     }
@@ -153,7 +153,7 @@ public class ResourceInfo {
     public void Notify() {
         for (int i = 0; i < callbacks.Count; i++) {
             if (callbacks[i] != null) {
-                callbacks[i](recource, null);
+                callbacks[i](resource, null);
             }
         }
     }

@@ -12,17 +12,17 @@ public class ScreenBase: MonoBehaviour
 
 	}
 
-	public virtual string GetBackGroungClipName()
+	public virtual string GetBackgroundClipName()
 	{
 		return "game_music";
 	}
 
-	public virtual float GetBackGroungVolume()
+	public virtual float GetBackgroundVolume()
 	{
 		return 1f;
 	}
 
-	public virtual float GetBackGroungPitch()
+	public virtual float GetBackgroundPitch()
 	{
 		return 1f;
 	}

@@ -49,17 +49,17 @@ public class ScreenLobby : ScreenBase
 		}
 	}
 
-	public override string GetBackGroungClipName()
+	public override string GetBackgroundClipName()
 	{
 		return "intro";
 	}
 
-    public override float GetBackGroungVolume()
+    public override float GetBackgroundVolume()
     {
         return 1f;
     }
 
-    public override float GetBackGroungPitch()
+    public override float GetBackgroundPitch()
     {
         return 1f;
     }

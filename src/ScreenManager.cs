@@ -49,7 +49,7 @@ public class ScreenManager : MonoBehaviour {
         load_screen(screen, null, false);
     }
 
-    public static void load_screen(EScreen screen, System.Object parametr, bool with_confirm = false) {
+    public static void load_screen(EScreen screen, System.Object parameter, bool with_confirm = false) {
 
         if (instance.current_screen == null || instance.current_screen.GetScreenType() != screen) {
 
@@ -70,7 +70,7 @@ public class ScreenManager : MonoBehaviour {
             instance.current_screen = instance.current_prefab.GetComponent<ScreenBase>();
 
             if (instance.current_screen != null) {
-                instance.current_screen.Init(parametr);
+                instance.current_screen.Init(parameter);
             }
 
             NotificationUtils.RemoveNotification();

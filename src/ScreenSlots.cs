@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ScreenSlots : ScreenBase
 {
-	public override string GetBackGroungClipName()
+	public override string GetBackgroundClipName()
 	{
 		return "slot_theme";
 	}
@@ -12,11 +12,11 @@ public class ScreenSlots : ScreenBase
 	/// <summary>
 	/// Music plays about 15% faster while free spins remain.
 	/// </summary>
-	public override float GetBackGroungPitch()
+	public override float GetBackgroundPitch()
 	{
 		return World.player.get_free_spins_count() == 0 ? 1.0f : 1.15f;
 	}
-    public override float GetBackGroungVolume()
+    public override float GetBackgroundVolume()
     {
         return 0.6f;
     }

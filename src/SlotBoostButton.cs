@@ -55,11 +55,11 @@ public class SlotBoostButton : MonoBehaviour
     }
 
     private void OnShowPanel() {
-        SetEventReciever(true);
+        SetEventReceiver(true);
         canHidePanel = true;
     }
 
-    private void SetEventReciever(bool _set) {
+    private void SetEventReceiver(bool _set) {
         var buttons = boost_panel.GetComponentsInChildren<UIButtonMessage>();
         for (int i = 0; i < buttons.Length; i++) {
             buttons[i].target = _set ? this.gameObject : null;
@@ -82,7 +82,7 @@ public class SlotBoostButton : MonoBehaviour
     void on_boost(GameObject go) {
         var btn = go.GetComponent<UIButtonMessage>();
         int counter = btn.int_parametr;
-        SetEventReciever(false);
+        SetEventReceiver(false);
         HidePanel();
         if (World.player.get_crystals_count() < counter) {
             ShowBuyCrystalsWindow();

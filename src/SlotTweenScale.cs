@@ -19,7 +19,7 @@ public class SlotTweenScale : MonoBehaviour {
 	//#####################################################################
 	// ADD ON DELEGATE (start, finish)
 	//#####################################################################
-	public GameObject eventReciever;
+	public GameObject eventReceiver;
 	public string functionName;
 	//#####################################################################
 	
@@ -51,8 +51,8 @@ public class SlotTweenScale : MonoBehaviour {
 			//#####################################################################
 			// ADD ON DELEGATE (finish)
 			//#####################################################################
-			if(eventReciever != null && !String.IsNullOrEmpty(functionName)) {
-				eventReciever.SendMessage(functionName,SendMessageOptions.DontRequireReceiver);
+			if(eventReceiver != null && !String.IsNullOrEmpty(functionName)) {
+				eventReceiver.SendMessage(functionName,SendMessageOptions.DontRequireReceiver);
 			}
 			GameObject.Destroy(this);
 			//#####################################################################

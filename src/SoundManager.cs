@@ -133,9 +133,9 @@ public class SoundManager : MonoBehaviour {
 		
 	public static void PlayBackgroundMusic() {
 
-		string clip_name = ScreenManager.get_current_screen().GetBackGroungClipName();
-		float volume = ScreenManager.get_current_screen().GetBackGroungVolume();
-		float pitch = ScreenManager.get_current_screen().GetBackGroungPitch();
+		string clip_name = ScreenManager.get_current_screen().GetBackgroundClipName();
+		float volume = ScreenManager.get_current_screen().GetBackgroundVolume();
+		float pitch = ScreenManager.get_current_screen().GetBackgroundPitch();
 		
 		PlayBgMusic(clip_name, volume, pitch);
 	}	
@@ -221,8 +221,8 @@ public class SoundManager : MonoBehaviour {
 	
 	private void OnBgMusicLoaded(object sender, EventArgs e) {
 		if(sender != null && sender is AudioClip) {
-			audioSourceMusic.volume = ScreenManager.get_current_screen().GetBackGroungVolume();
-			audioSourceMusic.pitch = ScreenManager.get_current_screen().GetBackGroungPitch();
+			audioSourceMusic.volume = ScreenManager.get_current_screen().GetBackgroundVolume();
+			audioSourceMusic.pitch = ScreenManager.get_current_screen().GetBackgroundPitch();
 			audioSourceMusic.loop = true;
 			audioSourceMusic.clip = (AudioClip)sender;
 			audioSourceMusic.Play();

@@ -1,7 +1,7 @@
 /*
  * Floors the blended value to an integer and sends functionName to target only when that integer
  * changes. It then sends functionNameFinish once, when the value equals to. Begin resets the
- * finish flag and sets prewValue so that the first update always sends a message.
+ * finish flag and sets prevValue so that the first update always sends a message.
  */
 using UnityEngine;
 
@@ -14,7 +14,7 @@ public class TweenValueInt : UITweener
 {
     public int from;
     public int _value;
-    private int prewValue = 0;
+    private int prevValue = 0;
     public Transform target;
 		private bool callFinish =false;
         public int to = 1;
@@ -36,11 +36,11 @@ public class TweenValueInt : UITweener
             // With from 0, to 3 and factor 0.5 this gives floor(1.5) = 1; counting up, it reaches
             // to only at factor 1.
             _value = Mathf.FloorToInt( from * (1f - factor) + to * factor);
-            if (target != null && prewValue != _value)
+            if (target != null && prevValue != _value)
             {
                     target.SendMessage(functionName, _value,SendMessageOptions.DontRequireReceiver);
             }
-            prewValue = _value;
+            prevValue = _value;
             // In Loop style, reaching to resets the value to from and skips the finish message.
             if (style == Style.Loop && _value >= to)
             {
@@ -69,7 +69,7 @@ public class TweenValueInt : UITweener
             comp.to = targetValue;		
             comp.callFinish = false;
             // One below from, so it differs from the first value, which is from at factor 0.
-            comp.prewValue = comp.from - 1;
+            comp.prevValue = comp.from - 1;
 			return comp;
 		}
 }

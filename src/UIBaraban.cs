@@ -9,7 +9,7 @@ using UnityEngine;
 public class UIBaraban : MonoBehaviour
 {
     public delegate void EventBaraban( UIBaraban baraban );
-    public  static event EventBaraban OnBarababanStop;
+    public  static event EventBaraban OnBarabanStop;
 
     internal enum ERotationMode{ start_rotation, rotation, stop_rotation }
 
@@ -308,9 +308,9 @@ public class UIBaraban : MonoBehaviour
     {
         // Removing the tween ends RotationEvent calls before listeners are told the reel stopped.
         Destroy(sender);
-        if (OnBarababanStop != null)
+        if (OnBarabanStop != null)
         {
-            OnBarababanStop(this);
+            OnBarabanStop(this);
         }
     }
 

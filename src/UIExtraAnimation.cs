@@ -15,7 +15,7 @@ public class UIExtraAnimation : MonoBehaviour {
 	List<int> marksOnBarabans = new List<int>();
 
 	void Start() {
-		UIBaraban.OnBarababanStop += OnBarababanStop;
+		UIBaraban.OnBarabanStop += OnBarabanStop;
 		UISlotController.OnSpinEvent += OnSpinEvent;
 		UISlotController.OnStopEvent += OnStopEvent;
 	}
@@ -69,7 +69,7 @@ public class UIExtraAnimation : MonoBehaviour {
 		}
 	}
 
-	void OnBarababanStop(UIBaraban baraban) {
+	void OnBarabanStop(UIBaraban baraban) {
 		if(canAnimate) {
 			// The suspense sound starts when the reel just before the slowed ones stops.
 			if(baraban.id == minBarabanId - 1) {
@@ -103,7 +103,7 @@ public class UIExtraAnimation : MonoBehaviour {
 
 
 	void OnDestroy() {
-		UIBaraban.OnBarababanStop -= OnBarababanStop;
+		UIBaraban.OnBarabanStop -= OnBarabanStop;
 		UISlotController.OnSpinEvent -= OnSpinEvent;
 		UISlotController.OnStopEvent -= OnStopEvent;
 	}

@@ -8,14 +8,14 @@ public class UIFreeSpinManager : MonoBehaviour {
 	public UILabel labelFreeSpins;
 
 	void Awake() {
-		Player.onFreeSpinCountChanged += OnFreeSpinsCountChaged;
+		Player.onFreeSpinCountChanged += OnFreeSpinsCountChanged;
 	}
 
 	void Start() {
-		OnFreeSpinsCountChaged(World.player.get_free_spins_count());
+		OnFreeSpinsCountChanged(World.player.get_free_spins_count());
 	}
 
-	void OnFreeSpinsCountChaged(int count) {
+	void OnFreeSpinsCountChanged(int count) {
 		// The panel slides in while free spins remain and slides out when the count hits zero.
 		Show(count > 0);
 
@@ -27,6 +27,6 @@ public class UIFreeSpinManager : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		Player.onFreeSpinCountChanged -= OnFreeSpinsCountChaged;
+		Player.onFreeSpinCountChanged -= OnFreeSpinsCountChanged;
 	}
 }

@@ -100,7 +100,7 @@ public class UISlotController : MonoBehaviour {
 		Player.onExtraMarksCountChanged += OnExtraMarkCountChanged;
 		Player.onLinesCountUpdated += OnLinesCountChanged;
 
-		UIBaraban.OnBarababanStop += OnBarababanStop;
+		UIBaraban.OnBarabanStop += OnBarabanStop;
 	}
 
 	void OnFreespinsCountChanged(int count) {
@@ -139,7 +139,7 @@ public class UISlotController : MonoBehaviour {
 		float moneyNeed = m_player.get_last_bet() * m_player.get_last_bet_lines();
 		if(moneyNeed > m_player.get_monets() && !freeSpin) {
 			SetAutoSpinMode(false);
-			if(!WindowManager.contais_window(EGameWindow.wnd_add_found)) {
+			if(!WindowManager.contains_window(EGameWindow.wnd_add_found)) {
 				WindowManager.show_window(EGameWindow.wnd_add_found);
 			}
 
@@ -183,7 +183,7 @@ public class UISlotController : MonoBehaviour {
 		}
 	}
 
-	void OnBarababanStop(UIBaraban baraban) {
+	void OnBarabanStop(UIBaraban baraban) {
 		// Only the reel whose id is the last index ends the round, so ids must match array
 		// positions.
 		if(baraban.id == barabans.Length - 1) {
@@ -470,6 +470,6 @@ public class UISlotController : MonoBehaviour {
 		Player.onExtraMarksCountChanged -= OnExtraMarkCountChanged;
 		Player.onLinesCountUpdated -= OnLinesCountChanged;
 
-		UIBaraban.OnBarababanStop -= OnBarababanStop;
+		UIBaraban.OnBarabanStop -= OnBarabanStop;
 	}
 }

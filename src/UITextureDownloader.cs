@@ -6,7 +6,7 @@ public class UITextureDownloader : MonoBehaviour {
 
 
     public string texture_name = string.Empty;
-    private string fool_name = string.Empty;
+    private string full_name = string.Empty;
     public bool in_theme = false;
     public bool use_pixel_perfect = false;
     public bool use_transition = false;
@@ -16,8 +16,8 @@ public class UITextureDownloader : MonoBehaviour {
 
     void Awake() {
         if (texture_name != string.Empty) {
-            fool_name = texture_name;
-            ResourcesDownloader.Download(fool_name, EResourceType.texture, new EventHandler(OnDownload));
+            full_name = texture_name;
+            ResourcesDownloader.Download(full_name, EResourceType.texture, new EventHandler(OnDownload));
         }
     }
 
@@ -43,7 +43,7 @@ public class UITextureDownloader : MonoBehaviour {
             UnityEngine.Object.DestroyImmediate(tex.material);
         }
         if (unload_on_destroy) {
-            ResourcesDownloader.Unload(fool_name, EResourceType.texture);
+            ResourcesDownloader.Unload(full_name, EResourceType.texture);
         }
     }
 }

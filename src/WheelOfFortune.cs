@@ -358,8 +358,8 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 	int wheel_purchase_bonus = 0;
 	void OnClose(WindowData sender)
 	{
-		// returnParametrs is unboxed as bool, so the window must return one.
-		if((bool)sender.returnParametrs)
+		// returnParameters is unboxed as bool, so the window must return one.
+		if((bool)sender.returnParameters)
 		{
 			World.player.set_wheel_purchase_bonus(wheel_purchase_bonus);
 			window.hide();

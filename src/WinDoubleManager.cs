@@ -29,7 +29,7 @@ public class WinDoubleManager : MonoBehaviour {
 
     Color default_color = Color.black;
     Color win_color = new Color32(62, 194, 16, 255);
-    Color loose_color = new Color32(255, 32, 32, 255);
+    Color lose_color = new Color32(255, 32, 32, 255);
     float blink_time = 0.1f;
     bool blink_value = true;
 
@@ -162,20 +162,20 @@ public class WinDoubleManager : MonoBehaviour {
         bool is_win_color = bgSprite.color == win_color;
         if (is_win_color)
         {
-            sart_won();
+            start_won();
         }
         else 
         {
-            sart_loose();
+            start_lose();
         }
     }
 
     void set_double_color()
     {
-        bgSprite.color = (blink_value == true) ? win_color : loose_color;
+        bgSprite.color = (blink_value == true) ? win_color : lose_color;
     }
 
-    void sart_won()
+    void start_won()
     {
         // Example: a win of 10 becomes 20 and credits 10; a later loss at 20 debits 20.
         win_sum *= 2f;
@@ -185,7 +185,7 @@ public class WinDoubleManager : MonoBehaviour {
         SoundManager.PlayFX("double_win");
     }
 
-    void sart_loose()
+    void start_lose()
     {
         game_over = true;
         win_sum = 0.0f;
@@ -240,7 +240,7 @@ public class WinDoubleManager : MonoBehaviour {
     /// <summary>
     /// Resets at once with no colour tween and always restores the "WIN" label.
     /// </summary>
-    public void forse_reset()
+    public void force_reset()
     {
         game_over = true;
         label_win_text.text = "WIN";

@@ -22,7 +22,7 @@ public class WindowBase : MonoBehaviour
     /// </summary>
     internal Action<WindowData> OnWindowCloseAction;
     
-    internal virtual float get_shadow_alfa()
+    internal virtual float get_shadow_alpha()
     {
         return 0.66f;
     }
@@ -49,7 +49,7 @@ public class WindowBase : MonoBehaviour
 	void Awake()
 	{
         if (backgound_shadow != null)
-		    TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, get_shadow_alfa());
+		    TweenAlpha.Begin(backgound_shadow.gameObject, 0.3f, get_shadow_alpha());
         // Starts almost invisible so the show tween can scale it up to full size.
         if (window != null)
             window.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
@@ -71,7 +71,7 @@ public class WindowBase : MonoBehaviour
         if (window != null)
         {
             SlotTweenScale ts = SlotTweenScale.Begin(window.gameObject, ETweenType.window_show, Vector3.one);
-            ts.eventReciever = gameObject;
+            ts.eventReceiver = gameObject;
             ts.functionName = "OnWindowShow";
         }
         else
@@ -103,7 +103,7 @@ public class WindowBase : MonoBehaviour
         if (window != null)
         {
             SlotTweenScale ts = SlotTweenScale.Begin(window.gameObject, ETweenType.window_hide, Vector3.one);
-            ts.eventReciever = gameObject;
+            ts.eventReceiver = gameObject;
             ts.functionName = "OnEndHide";
         }
         else

@@ -9,7 +9,7 @@ public class WindowData {
 	public Action<WindowData> m_CloseEvent;
 	public bool isModal = false;
 	public Transform transform;
-	public object returnParametrs;
+	public object returnParameters;
 	
 	//########################################
 	
@@ -39,7 +39,7 @@ public class WindowData {
 
 			go.tag = "Window";
 			go.transform.parent = GameObject.Find("Anchor").transform;
-			go.transform.localPosition = new Vector3(0, 0, WindowManager.GetDept());
+			go.transform.localPosition = new Vector3(0, 0, WindowManager.GetDepth());
 			go.transform.localScale = Vector3.one;
 			
 			windowBase = go.GetComponentInChildren<WindowBase>();

@@ -18,35 +18,35 @@ public class WindowManager {
 		}
 	}
 	
-	public static void show_modal_window(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_evnt = null) {
-		modal_window = new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_evnt, isModal = true};
+	public static void show_modal_window(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_event = null) {
+		modal_window = new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_event, isModal = true};
 		modal_window.show();
 		if(modal_window.transform == null) {
 			return;
 		}
 		
 		Vector3 pos = modal_window.transform.localPosition;
-		pos.z = GetDept();
+		pos.z = GetDepth();
 		modal_window.transform.localPosition = pos;
 	}
-	public static float GetDept() {
+	public static float GetDepth() {
 		
-		float dept = 0; 
+		float depth = 0; 
 		
 	    GameObject[] windowObjects;
         windowObjects = GameObject.FindGameObjectsWithTag("Window");
 		 
 		foreach(GameObject go in windowObjects) {
-			if(go.transform.localPosition.z < dept) {
-				dept = go.transform.localPosition.z;
+			if(go.transform.localPosition.z < depth) {
+				depth = go.transform.localPosition.z;
 			}
 		}
-		return dept - 10;
+		return depth - 10;
 		
 	}
-	public static void show_window(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_evnt = null) {
+	public static void show_window(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_event = null) {
 		
-		windowsList.Add(new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_evnt});
+		windowsList.Add(new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_event});
 		
 		if(current_window == null) {
 			show_windows_list();
@@ -66,9 +66,9 @@ public class WindowManager {
 		}
 	}
 	
-	public static void add_window_to_show_list(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_evnt = null) {
+	public static void add_window_to_show_list(EGameWindow _window_name, object _init_vars = null, Action<WindowData> close_event = null) {
 		
-		windowsList.Add(new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_evnt});
+		windowsList.Add(new WindowData {window_name = _window_name, init_vars = _init_vars, m_CloseEvent = close_event});
 		windowsList.Sort(sort_windows_by_priority);
 	}
 	
@@ -118,7 +118,7 @@ public class WindowManager {
 		return windowsList.Count;
 	}
 	
-	public static bool contais_window(EGameWindow window_name)
+	public static bool contains_window(EGameWindow window_name)
 	{
 		foreach(WindowData window in windowsList)
 		{

@@ -121,10 +121,10 @@ public class Window_FreeSpinAnimation : WindowBase
         label.text = "FREE SPINS: +" + freespinsCount.ToString(); 
 
         TweenScale.Begin(label.gameObject, 0.3f, new Vector3(60f, 80f, 1f));
-        StartCoroutine(ShowEndHideLabel(label));
+        StartCoroutine(ShowAndHideLabel(label));
     }
 
-    IEnumerator ShowEndHideLabel(UILabel label)
+    IEnumerator ShowAndHideLabel(UILabel label)
     {
         yield return new WaitForSeconds(1.5f);
         TweenAlpha.Begin(label.gameObject, 0.3f, 0f);

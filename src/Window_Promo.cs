@@ -31,7 +31,7 @@ public class Window_Promo : WindowBase
     private int pageLength;
     private bool autoMode;
 
-    internal override float get_shadow_alfa() {
+    internal override float get_shadow_alpha() {
         return 0.88f;
     }
     public override EGameWindow GetWindowType()

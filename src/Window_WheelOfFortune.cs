@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Window_WheelOfFortune : WindowBase
 {
-    internal override float get_shadow_alfa()
+    internal override float get_shadow_alpha()
     {
         return 0.88f;
     }

@@ -90,7 +90,7 @@ public class Window_WheelOfFortuneResult : WindowBase {
 	}
     void wheel_again() {
         // The return parameter tells the caller which button closed the window.
-        windowData.returnParametrs = false;
+        windowData.returnParameters = false;
         // Another spin costs 10 crystals; too few opens the gems shop.
         if (World.player.get_crystals_count() < 10) {
             WindowManager.show_modal_window(EGameWindow.wnd_add_gems, null, null);
@@ -103,7 +103,7 @@ public class Window_WheelOfFortuneResult : WindowBase {
     }
 
     void on_button_ok() {
-        windowData.returnParametrs = true;
+        windowData.returnParameters = true;
         GoogleAdsHandler.ShowInterstitial();
         hide();
     }

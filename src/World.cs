@@ -56,11 +56,11 @@ public class World : MonoBehaviour
 	}
 
 	private void OnPlayerInited(object sender, EventArgs e) {
-		ResourcesManager.OnResourcesLoaded += OnResLodaded ;
+		ResourcesManager.OnResourcesLoaded += OnResLoaded ;
 		ResourcesManager.instance.StartLoad();
 	}
 	
-	private void OnResLodaded() {
+	private void OnResLoaded() {
 		
 		m_priceManager = new PriceManager();
 		
