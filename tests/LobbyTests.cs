@@ -1,4 +1,4 @@
-// The lobby's jobs (issue 6), each driven through the host as a user would. The billing stand-in never pays, so the
+// What the lobby offers, each driven through the host as a user would. The billing stand-in never pays, so the
 // paid path runs with StartupHook below loaded into the host's own process.
 using System;
 using System.IO;

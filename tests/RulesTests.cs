@@ -1,4 +1,4 @@
-// In-process tests of the rules the game's jobs rest on, calling the game's own code. They share statics
+// In-process tests of the rules the game rests on, calling the game's own code. They share statics
 // (World.player, WindowManager, PlayerPrefs), so they run in one collection, one after another.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The slot screen's controls (issue 5, jobs 1 to 4 and 11), each driven through the host as a user would. Level 1:
+// The slot screen's controls, each driven through the host as a user would. Level 1:
 // bets 0.25 to 5, 9 lines. Seed 1 wins 3.75 on one line; after seed 5 an auto run's first spin wins nothing.
 using System.Text.Json.Nodes;
 using Xunit;

@@ -1,4 +1,4 @@
-// The slot screen's features (issue 5, jobs 5 to 10), each driven through the host as a user would. The outcomes that
+// The slot screen's features, each driven through the host as a user would. The outcomes that
 // need luck use seeds found by a small search: with 0.25 on 9 lines, seed 288 gives three scatters, seed 1 wins 3.75
 // only with the extra wilds on the strips, seed 21 a mega win, 149 a big win, 13 a spoken feedback, 4 a win of 2.5;
 // before a click on the win panel, seeds 1, 3, 5, 7 double and seed 2 loses.

@@ -1,4 +1,4 @@
-// The start (issue 4, part 3): the lobby, the slots screen and a spin, driven through the host as a new user would.
+// The start: the lobby, the slots screen and a spin, driven through the host as a new user would.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json.Nodes;
