@@ -53,9 +53,8 @@ public class OpenIABSlots : MonoBehaviour
     // With no player yet there is no bonus time to tell of.
     if(World.player==null)
       return;
-    DateTime _timer =  World.player.get_next_bonus_time();
     EventTimerData data = new EventTimerData();
-    data.m_Time = _timer;
+    data.m_Time = World.player.get_next_bonus_time();
     // The message travels as the sender argument and the bonus time as the event arguments.
     if(m_QuitEvent!=null)
       m_QuitEvent(_message,data);

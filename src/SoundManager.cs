@@ -38,8 +38,8 @@ public class SoundManager : MonoBehaviour {
 		audioSourceMusic = gameObject.AddComponent<AudioSource>();
 		audioSourceLongFX = gameObject.AddComponent<AudioSource>();
 		
-		enable_music = PlayerPrefs.GetInt("ENABLE_MUSIC",1) == 1 ? true : false;
-		enable_sound = PlayerPrefs.GetInt("ENABLE_SOUND",1) == 1 ? true : false;
+		enable_music = PlayerPrefs.GetInt("ENABLE_MUSIC",1) == 1;
+		enable_sound = PlayerPrefs.GetInt("ENABLE_SOUND",1) == 1;
 	}
 	
 	private void OnApplicationQuit() {

@@ -125,7 +125,7 @@ public class WinDoubleManager : MonoBehaviour {
     {
         // A random starting phase keeps the first blink colour from being predictable.
         int _random_value = Random.Range(0, 2);
-        blink_value = _random_value == 1 ? true : false;
+        blink_value = _random_value == 1;
         set_double_color();
     }
 
@@ -151,7 +151,7 @@ public class WinDoubleManager : MonoBehaviour {
         int _random_value = Random.Range(0, 100);
         // The outcome is forced into blink_value and the colour, so calc_result reads the result
         // back from the background colour.
-        win = (_random_value < 50) ? true : false;
+        win = _random_value < 50;
         blink_value = win;
         set_double_color();
         calc_result();

@@ -176,8 +176,7 @@ public class Window_Promo : WindowBase
         // узнаем, какая страница
         var val = DraggablePanel.GetComponent<UIScrollView>().verticalScrollBar.value;
         // Scrollbar value 0..1 maps to page 0..pageLength-1, e.g. 0.5 across 3 pages gives page 1.
-        var a = Math.Round(val*(pageLength-1));
-        currentPage = (int)a;
+        currentPage = (int)Math.Round(val*(pageLength-1));
         // если первая, то праую можно перелистывать, а левую нету
         if (currentPage == 0)
         {
