@@ -155,7 +155,6 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
         }
     }
 
-    private Dictionary<string, object> result = new Dictionary<string, object>();
     private bool isReplay = false;
 
     private Dictionary<WheelWin, int> win_dic = new Dictionary<WheelWin, int>();
@@ -260,18 +259,6 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 		// The prize is picked before the spin so the tween can aim at its sector.
 		chosenWin = GetWinByChance( UnityEngine.Random.Range(0, 100) );
 	}
-
-    private void OnGetWheelResult(object sender, System.EventArgs e)
-    {
-        if (this == null || sender == null)
-            return;
-
-        if (!(sender is Dictionary<string, object>))
-            return;
-
-        Dictionary<string, object> data = (Dictionary<string, object>)sender;
-        result = data;
-    }
 
     // choose available wheel win
     WheelWin chosenWin = WheelWin.bonus;

@@ -157,17 +157,6 @@ public class Window_FreeSpinAnimation : WindowBase
     }
 
     /// <summary>
-    /// Spreads items 170 apart centred on zero; for 3 items the x positions are -170, 0 and 170.
-    /// </summary>
-    Vector3 GetFinishPosition(int index, int total)
-    {
-        float offset = 170;
-        float xpos = -((offset * total) * 0.5f) + offset * 0.5f + offset * index;
-
-        return new Vector3(xpos, 0, 0);
-    }
-
-    /// <summary>
     /// Empty so the Back key cannot interrupt the animation before the spins are credited.
     /// </summary>
     public override void OnBack()
